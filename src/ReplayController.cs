@@ -1,0 +1,48 @@
+using System;
+using DG.Tweening;
+using UnityEngine;
+
+
+/// <summary>
+/// Replay button. It hides itself once clicked and is shown again through showReplayBtn.
+/// </summary>
+public class ReplayController : MonoBehaviour {
+
+    public event Action OnClickReplay;
+
+    void Start(){
+       EventTriggerListener.Get(gameObject).OnDown += delegate(GameObject go, UnityEngine.EventSystems.PointerEventData eventData) 
+        {
+            replay();
+        }; 
+    }
+
+    public void replay(){
+        // The activeSelf check keeps replay from firing while the button is hidden.
+        if(gameObject.activeSelf){
+            if(OnClickReplay != null){
+                OnClickReplay();
+            }
+            AudioManager.Instance.PlaySoundEffect("UI/button36");
+            gameObject.SetActive(false);
+        }
+    }
+
+    public void showReplayBtn(){
+        gameObject.SetActive(true);
+        Vector3 pos = transform.position;
+        // Starts at the screen's bottom edge and slides up to local y 0. After that it pulses
+        // between 1.1 and 1 scale forever.
+        pos.y = Native2dScreenUtil.GetScreenBottomCenter().y;
+        transform.position = pos;
+        
+        transform.DOLocalMoveY(0,0.5f).OnComplete(()=>{
+            Sequence sequence = DOTween.Sequence();
+            var tween1 = transform.DOScale(Vector3.one * 1.1f,0.3f);
+            var tween2 = transform.DOScale(Vector3.one,0.3f);
+            sequence.Append(tween1);
+            sequence.Append(tween2);
+            sequence.SetLoops(-1); 
+        });
+    }
+}
