@@ -101,9 +101,9 @@ public class ActionIconDown : MonoBehaviour
         AudioManager.Instance.PlaySoundEffect("UI/button");
 
         // Killing without completing still runs OnKill, which resets colour and scale; complete is
-        // still true at this point.
-        sequence.Kill(false);
+        // cleared first, so OnKill reports no second result.
         complete = false;
+        sequence.Kill(false);
         transform.localScale = Vector3.zero;
     }
 

@@ -206,8 +206,11 @@ public class MapGirlsController : BaseLoad {
     /// ClothType.
     /// </summary>
     public void InitDressUp(System.Action onInitFinish = null) {
+        InitDressUp((ClothType) GameData.Instance.DressUpIndex, onInitFinish);
+    }
+    public void InitDressUp(ClothType clothType, System.Action onInitFinish = null) {
         InitDressUp(
-            (ClothType) GameData.Instance.DressUpIndex,
+            clothType,
             GameData.Instance.GLipIndex,
             GameData.Instance.NLipIndex,
             GameData.Instance.GMakeUpIndex,
@@ -215,7 +218,7 @@ public class MapGirlsController : BaseLoad {
             GameData.Instance.GEyeLashIndex,
             GameData.Instance.NEyeLashIndex,
             GameData.Instance.GEyeShadowIndex,
-            GameData.Instance.NEyeLashIndex,
+            GameData.Instance.NEyeShadowIndex,
             GameData.Instance.GEyeBrowIndex,
             GameData.Instance.NEyeBrowIndex,
             onInitFinish

@@ -178,13 +178,11 @@ public class MapUIController : UIController {
 
     private void InitDressUp()
     {
-        // The tenth argument passes NEyeLashIndex in the position between GEyeShadowIndex and
-        // GEyeBrowIndex.
         mapGirlsController.InitDressUp((MapGirlsController.ClothType)GameData.Instance.DressUpIndex, 
          GameData.Instance.GLipIndex, GameData.Instance.NLipIndex,
             GameData.Instance.GMakeUpIndex, GameData.Instance.NMakeUpIndex,
             GameData.Instance.GEyeLashIndex, GameData.Instance.NEyeLashIndex,
-            GameData.Instance.GEyeShadowIndex, GameData.Instance.NEyeLashIndex,
+            GameData.Instance.GEyeShadowIndex, GameData.Instance.NEyeShadowIndex,
             GameData.Instance.GEyeBrowIndex, GameData.Instance.NEyeBrowIndex, delegate {
                 mapGirlsController.AniController.state.ClearTracks();
                 mapGirlsController.AniController.state.SetAnimation(0, "map_stand_by", true);

@@ -29,7 +29,7 @@ public class SecondTools : MonoBehaviour
     /// <summary>
     /// With destroy on, only the first child is removed once the slide ends.
     /// </summary>
-    public void hideTools(float delay, bool destroy = true)
+    public void hideTools(float delay = 0, bool destroy = true)
     {
         transform.DOLocalMoveX(-200, 1f).SetDelay(delay).OnComplete(() =>
         {

@@ -1,0 +1,108 @@
+// Stand-in for the Unity engine (UnityEngine.Events): UnityEvent with runtime listeners and persistent (serialized) calls.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    [Serializable]
+    internal class PersistentCall
+    {
+        public Object target;
+        public string methodName;
+
+        internal void Invoke()
+        {
+            if (target == null) return;
+            for (Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                MethodInfo m = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+                if (m == null) continue;
+                try
+                {
+                    m.Invoke(target, null);
+                }
+                catch (TargetInvocationException e)
+                {
+                    System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                }
+                return;
+            }
+            throw new MissingMethodException(target.GetType().Name, methodName);
+        }
+    }
+
+    public abstract class UnityEventBase
+    {
+        [SerializeField] internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+
+        internal void AddPersistentListener(Object target, string methodName)
+        {
+            m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName });
+        }
+
+        protected void InvokePersistent()
+        {
+            foreach (PersistentCall c in m_PersistentCalls.ToArray()) c.Invoke();
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        readonly List<UnityAction> m_Calls = new List<UnityAction>();
+
+        public void AddListener(UnityAction call)
+        {
+            m_Calls.Add(call);
+        }
+
+        public void RemoveListener(UnityAction call)
+        {
+            m_Calls.Remove(call);
+        }
+
+        // Removes the listeners added from code; the persistent ones stay, as in Unity.
+        public void RemoveAllListeners()
+        {
+            m_Calls.Clear();
+        }
+
+        public void Invoke()
+        {
+            InvokePersistent();
+            foreach (UnityAction a in m_Calls.ToArray()) a();
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        readonly List<UnityAction<T0>> m_Calls = new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> call)
+        {
+            m_Calls.Add(call);
+        }
+
+        public void RemoveListener(UnityAction<T0> call)
+        {
+            m_Calls.Remove(call);
+        }
+
+        public void RemoveAllListeners()
+        {
+            m_Calls.Clear();
+        }
+
+        public void Invoke(T0 arg0)
+        {
+            InvokePersistent();
+            foreach (UnityAction<T0> a in m_Calls.ToArray()) a(arg0);
+        }
+    }
+}

@@ -1,0 +1,531 @@
+// Stand-in for the Unity engine (UnityEngine.Texture/Texture2D/Sprite/Material/Shader/renderers/Animator/ParticleSystem/
+// AudioClip/AudioSource/Camera/Canvas/RectTransformUtility): state holders; nothing is drawn or heard.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+
+namespace UnityEngine
+{
+    public enum TextureFormat
+    {
+        Alpha8 = 1,
+        ARGB32 = 5,
+        RGB24 = 3,
+        RGBA32 = 4
+    }
+
+    public class Texture : Object
+    {
+        internal int m_Width;
+        internal int m_Height;
+
+        public virtual int width
+        {
+            get { return m_Width; }
+        }
+
+        public virtual int height
+        {
+            get { return m_Height; }
+        }
+    }
+
+    public class Texture2D : Texture
+    {
+        internal Color[] m_Pixels;
+
+        public Texture2D(int width, int height)
+        {
+            Resize(width, height);
+        }
+
+        public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height)
+        {
+        }
+
+        internal void Resize(int w, int h)
+        {
+            m_Width = w;
+            m_Height = h;
+            m_Pixels = new Color[w * h];
+        }
+
+        public void SetPixel(int x, int y, Color color)
+        {
+            if (x < 0 || y < 0 || x >= m_Width || y >= m_Height) return;
+            m_Pixels[y * m_Width + x] = color;
+        }
+
+        public Color GetPixel(int x, int y)
+        {
+            x = Mathf.Clamp(x, 0, m_Width - 1);
+            y = Mathf.Clamp(y, 0, m_Height - 1);
+            return m_Pixels[y * m_Width + x];
+        }
+
+        public void SetPixels(Color[] colors)
+        {
+            if (colors.Length != m_Pixels.Length) throw new ArgumentException("Texture2D.SetPixels: array size does not match the texture");
+            Array.Copy(colors, m_Pixels, colors.Length);
+        }
+
+        public Color[] GetPixels()
+        {
+            return (Color[])m_Pixels.Clone();
+        }
+
+        public void Apply()
+        {
+        }
+    }
+
+    public static class ImageConversion
+    {
+        // Decodes a PNG (8-bit, non-interlaced) into the texture; false when the data is not a PNG.
+        public static bool LoadImage(this Texture2D tex, byte[] data)
+        {
+            byte[] sig = { 137, 80, 78, 71, 13, 10, 26, 10 };
+            if (data == null || data.Length < 33) return false;
+            for (int i = 0; i < 8; i++)
+                if (data[i] != sig[i]) return false;
+            int w = 0, h = 0, depth = 0, type = 0, interlace = 0;
+            var idat = new MemoryStream();
+            byte[] palette = null, trns = null;
+            int p = 8;
+            while (p + 8 <= data.Length)
+            {
+                int len = (data[p] << 24) | (data[p + 1] << 16) | (data[p + 2] << 8) | data[p + 3];
+                string kind = System.Text.Encoding.ASCII.GetString(data, p + 4, 4);
+                int d = p + 8;
+                if (kind == "IHDR")
+                {
+                    w = (data[d] << 24) | (data[d + 1] << 16) | (data[d + 2] << 8) | data[d + 3];
+                    h = (data[d + 4] << 24) | (data[d + 5] << 16) | (data[d + 6] << 8) | data[d + 7];
+                    depth = data[d + 8];
+                    type = data[d + 9];
+                    interlace = data[d + 12];
+                }
+                else if (kind == "PLTE") palette = Slice(data, d, len);
+                else if (kind == "tRNS") trns = Slice(data, d, len);
+                else if (kind == "IDAT") idat.Write(data, d, len);
+                else if (kind == "IEND") break;
+                p = d + len + 4;
+            }
+            if (depth != 8 || interlace != 0) throw new NotImplementedException("PNG with bit depth " + depth + (interlace != 0 ? ", interlaced" : ""));
+            int channels = type == 0 ? 1 : type == 2 ? 3 : type == 3 ? 1 : type == 4 ? 2 : 4;
+            idat.Position = 0;
+            byte[] raw;
+            using (var z = new ZLibStream(idat, CompressionMode.Decompress))
+            using (var o = new MemoryStream())
+            {
+                z.CopyTo(o);
+                raw = o.ToArray();
+            }
+            int stride = w * channels;
+            byte[] prev = new byte[stride], cur = new byte[stride];
+            tex.Resize(w, h);
+            for (int y = 0; y < h; y++)
+            {
+                int f = raw[y * (stride + 1)];
+                Array.Copy(raw, y * (stride + 1) + 1, cur, 0, stride);
+                for (int i = 0; i < stride; i++)
+                {
+                    int a = i >= channels ? cur[i - channels] : 0, b = prev[i], c = i >= channels ? prev[i - channels] : 0;
+                    int add = f == 1 ? a : f == 2 ? b : f == 3 ? (a + b) / 2 : f == 4 ? Paeth(a, b, c) : 0;
+                    cur[i] = (byte)(cur[i] + add);
+                }
+                for (int x = 0; x < w; x++)
+                {
+                    int i = x * channels;
+                    Color32 col;
+                    switch (type)
+                    {
+                        case 0: col = new Color32(cur[i], cur[i], cur[i], 255); break;
+                        case 2: col = new Color32(cur[i], cur[i + 1], cur[i + 2], 255); break;
+                        case 3:
+                            int k = cur[i];
+                            col = new Color32(palette[k * 3], palette[k * 3 + 1], palette[k * 3 + 2], trns != null && k < trns.Length ? trns[k] : (byte)255);
+                            break;
+                        case 4: col = new Color32(cur[i], cur[i], cur[i], cur[i + 1]); break;
+                        default: col = new Color32(cur[i], cur[i + 1], cur[i + 2], cur[i + 3]); break;
+                    }
+                    // PNG rows run top to bottom; Unity's y runs bottom to top.
+                    tex.m_Pixels[(h - 1 - y) * w + x] = col;
+                }
+                byte[] t = prev;
+                prev = cur;
+                cur = t;
+            }
+            return true;
+        }
+
+        static byte[] Slice(byte[] d, int start, int len)
+        {
+            byte[] r = new byte[len];
+            Array.Copy(d, start, r, 0, len);
+            return r;
+        }
+
+        static int Paeth(int a, int b, int c)
+        {
+            int p = a + b - c, pa = Math.Abs(p - a), pb = Math.Abs(p - b), pc = Math.Abs(p - c);
+            return pa <= pb && pa <= pc ? a : pb <= pc ? b : c;
+        }
+    }
+
+    public sealed class Sprite : Object
+    {
+        Texture2D m_Texture;
+        Rect m_Rect;
+        Vector2 m_Pivot;
+        float m_PixelsPerUnit;
+
+        Sprite()
+        {
+        }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
+        {
+            Sprite s = new Sprite();
+            s.m_Texture = texture;
+            s.m_Rect = rect;
+            s.m_Pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height);
+            s.m_PixelsPerUnit = pixelsPerUnit;
+            s.name = "";
+            return s;
+        }
+
+        public Texture2D texture
+        {
+            get { return m_Texture; }
+        }
+
+        public Rect rect
+        {
+            get { return m_Rect; }
+        }
+
+        // In pixels from the rect's bottom-left corner.
+        public Vector2 pivot
+        {
+            get { return m_Pivot; }
+        }
+
+        public float pixelsPerUnit
+        {
+            get { return m_PixelsPerUnit; }
+        }
+
+        public Bounds bounds
+        {
+            get
+            {
+                Vector2 size = m_Rect.size / m_PixelsPerUnit;
+                Vector2 c = (m_Rect.size / 2f - m_Pivot) / m_PixelsPerUnit;
+                return new Bounds(c, size);
+            }
+        }
+    }
+
+    public sealed class Shader : Object
+    {
+        // No shaders are compiled: a shader is known by its name only.
+        public static Shader Find(string name)
+        {
+            Shader s = new Shader();
+            s.name = name;
+            return s;
+        }
+    }
+
+    public class Material : Object
+    {
+        [SerializeField] Shader m_Shader;
+        [SerializeField] Texture m_MainTexture;
+
+        // Used by the prefab reader for a material written as a nested object.
+        Material()
+        {
+            name = "";
+        }
+
+        public Material(Shader shader)
+        {
+            m_Shader = shader;
+            name = "";
+        }
+
+        public Shader shader
+        {
+            get { return m_Shader; }
+            set { m_Shader = value; }
+        }
+
+        public Texture mainTexture
+        {
+            get { return m_MainTexture; }
+            set { m_MainTexture = value; }
+        }
+    }
+
+    public class Renderer : Component
+    {
+        [SerializeField] bool m_Enabled = true;
+        [SerializeField] string m_SortingLayerName = "Default";
+        [SerializeField] int m_SortingOrder;
+        [SerializeField] Material m_Material;
+
+        public bool enabled
+        {
+            get { return m_Enabled; }
+            set { m_Enabled = value; }
+        }
+
+        public string sortingLayerName
+        {
+            get { return m_SortingLayerName; }
+            set { m_SortingLayerName = value; }
+        }
+
+        public int sortingOrder
+        {
+            get { return m_SortingOrder; }
+            set { m_SortingOrder = value; }
+        }
+
+        public Material material
+        {
+            get { return m_Material; }
+            set { m_Material = value; }
+        }
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        [SerializeField] Sprite m_Sprite;
+        [SerializeField] Color m_Color = Color.white;
+
+        public Sprite sprite
+        {
+            get { return m_Sprite; }
+            set { m_Sprite = value; }
+        }
+
+        public Color color
+        {
+            get { return m_Color; }
+            set { m_Color = value; }
+        }
+    }
+
+    public class ParticleSystemRenderer : Renderer
+    {
+    }
+
+    public class ParticleSystem : Component
+    {
+        [SerializeField] Color m_StartColor = Color.white;
+        bool m_Playing;
+
+        public struct MinMaxGradient
+        {
+            public Color color;
+
+            public MinMaxGradient(Color color)
+            {
+                this.color = color;
+            }
+
+            public static implicit operator MinMaxGradient(Color color)
+            {
+                return new MinMaxGradient(color);
+            }
+        }
+
+        public struct MainModule
+        {
+            readonly ParticleSystem m_System;
+
+            internal MainModule(ParticleSystem ps)
+            {
+                m_System = ps;
+            }
+
+            public MinMaxGradient startColor
+            {
+                get { return new MinMaxGradient(m_System.m_StartColor); }
+                set { m_System.m_StartColor = value.color; }
+            }
+        }
+
+        public MainModule main
+        {
+            get { return new MainModule(this); }
+        }
+
+        public bool isPlaying
+        {
+            get { return m_Playing; }
+        }
+
+        public void Play()
+        {
+            m_Playing = true;
+        }
+
+        public void Stop()
+        {
+            m_Playing = false;
+        }
+    }
+
+    public class Animator : Behaviour
+    {
+        [SerializeField] float m_Speed = 1f;
+        readonly Dictionary<string, bool> m_Bools = new Dictionary<string, bool>();
+        readonly HashSet<string> m_Triggers = new HashSet<string>();
+
+        public float speed
+        {
+            get { return m_Speed; }
+            set { m_Speed = value; }
+        }
+
+        public void SetTrigger(string name)
+        {
+            m_Triggers.Add(name);
+        }
+
+        public void SetBool(string name, bool value)
+        {
+            m_Bools[name] = value;
+        }
+    }
+
+    public sealed class AudioClip : Object
+    {
+        internal AudioClip(string name)
+        {
+            this.name = name;
+        }
+    }
+
+    public class AudioSource : Behaviour
+    {
+        [SerializeField] AudioClip m_Clip;
+        [SerializeField] float m_Volume = 1f;
+        [SerializeField] bool m_Loop;
+        bool m_Playing;
+
+        public AudioClip clip
+        {
+            get { return m_Clip; }
+            set { m_Clip = value; }
+        }
+
+        public float volume
+        {
+            get { return m_Volume; }
+            set { m_Volume = Mathf.Clamp01(value); }
+        }
+
+        public bool loop
+        {
+            get { return m_Loop; }
+            set { m_Loop = value; }
+        }
+
+        // No sound is output and clip lengths are unknown: a source plays from Play until Stop.
+        public bool isPlaying
+        {
+            get { return m_Playing; }
+        }
+
+        public void Play()
+        {
+            m_Playing = m_Clip != null;
+        }
+
+        public void PlayDelayed(float delay)
+        {
+            m_Playing = m_Clip != null;
+        }
+
+        public void Stop()
+        {
+            m_Playing = false;
+        }
+
+        // No sound is output; a one-shot does not change the source's state.
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
+        {
+        }
+    }
+
+    public class Camera : Behaviour
+    {
+        [SerializeField] bool m_Orthographic = true;
+        [SerializeField] float m_OrthographicSize = Screen.height / 2f;
+
+        // The enabled camera tagged MainCamera; one is created at the origin when there is none.
+        public static Camera main
+        {
+            get
+            {
+                foreach (GameObject go in World.AllInScene())
+                {
+                    if (go.tag != "MainCamera" || !go.activeInHierarchy) continue;
+                    Camera c = go.GetComponent<Camera>();
+                    if (c != null && c.enabled) return c;
+                }
+                GameObject cam = new GameObject("Main Camera");
+                cam.tag = "MainCamera";
+                return cam.AddComponent<Camera>();
+            }
+        }
+
+        public bool orthographic
+        {
+            get { return m_Orthographic; }
+            set { m_Orthographic = value; }
+        }
+
+        public float orthographicSize
+        {
+            get { return m_OrthographicSize; }
+            set { m_OrthographicSize = value; }
+        }
+
+        // Screen pixels and world units map one to one.
+        public Vector3 ScreenToWorldPoint(Vector3 position)
+        {
+            return new Vector3(position.x, position.y, 0f);
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            return new Vector3(position.x, position.y, position.z);
+        }
+    }
+
+    public class Canvas : Behaviour
+    {
+        [SerializeField] int m_SortingOrder;
+
+        public int sortingOrder
+        {
+            get { return m_SortingOrder; }
+            set { m_SortingOrder = value; }
+        }
+    }
+
+    public static class RectTransformUtility
+    {
+        public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
+        {
+            worldPoint = new Vector3(screenPoint.x, screenPoint.y, rect.position.z);
+            return true;
+        }
+    }
+}

@@ -1,0 +1,223 @@
+// Stand-in for the Unity engine (UnityEngine.UI): graphics, buttons, toggles, scroll rects and canvas scalers as state holders.
+using System.Collections.Generic;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public abstract class Graphic : UIBehaviour
+    {
+        [SerializeField] Color m_Color = Color.white;
+        [SerializeField] bool m_RaycastTarget = true;
+
+        public virtual Color color
+        {
+            get { return m_Color; }
+            set { m_Color = value; }
+        }
+
+        public virtual bool raycastTarget
+        {
+            get { return m_RaycastTarget; }
+            set { m_RaycastTarget = value; }
+        }
+
+        public RectTransform rectTransform
+        {
+            get { return transform as RectTransform; }
+        }
+    }
+
+    public abstract class MaskableGraphic : Graphic
+    {
+    }
+
+    public class Image : MaskableGraphic
+    {
+        [SerializeField] Sprite m_Sprite;
+        [SerializeField] float m_FillAmount = 1f;
+
+        public Sprite sprite
+        {
+            get { return m_Sprite; }
+            set { m_Sprite = value; }
+        }
+
+        public float fillAmount
+        {
+            get { return m_FillAmount; }
+            set { m_FillAmount = Mathf.Clamp01(value); }
+        }
+
+        // The rect takes the sprite's pixel size.
+        public void SetNativeSize()
+        {
+            if (m_Sprite == null || rectTransform == null) return;
+            rectTransform.sizeDelta = m_Sprite.rect.size;
+        }
+    }
+
+    public class Text : MaskableGraphic
+    {
+        [SerializeField] string m_Text = "";
+
+        public virtual string text
+        {
+            get { return m_Text; }
+            set { m_Text = value ?? ""; }
+        }
+    }
+
+    public class Selectable : UIBehaviour
+    {
+        [SerializeField] bool m_Interactable = true;
+
+        public bool interactable
+        {
+            get { return m_Interactable; }
+            set { m_Interactable = value; }
+        }
+
+        public virtual bool IsInteractable()
+        {
+            return m_Interactable;
+        }
+    }
+
+    public class Button : Selectable, IPointerClickHandler
+    {
+        public class ButtonClickedEvent : UnityEvent
+        {
+        }
+
+        [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+
+        public ButtonClickedEvent onClick
+        {
+            get { return m_OnClick; }
+            set { m_OnClick = value; }
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (IsActive() && IsInteractable()) m_OnClick.Invoke();
+        }
+    }
+
+    public class Toggle : Selectable, IPointerClickHandler
+    {
+        public class ToggleEvent : UnityEvent<bool>
+        {
+        }
+
+        [SerializeField] bool m_IsOn;
+        [SerializeField] ToggleGroup m_Group;
+        public ToggleEvent onValueChanged = new ToggleEvent();
+
+        public bool isOn
+        {
+            get { return m_IsOn; }
+            set
+            {
+                if (m_IsOn == value) return;
+                m_IsOn = value;
+                if (m_Group != null && IsActive() && (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff)))
+                {
+                    m_IsOn = true;
+                    m_Group.NotifyToggleOn(this);
+                }
+                onValueChanged.Invoke(m_IsOn);
+            }
+        }
+
+        public ToggleGroup group
+        {
+            get { return m_Group; }
+            set
+            {
+                if (m_Group != null) m_Group.m_Toggles.Remove(this);
+                m_Group = value;
+                if (m_Group != null && IsActive())
+                {
+                    m_Group.Register(this);
+                    if (m_IsOn) m_Group.NotifyToggleOn(this);
+                }
+            }
+        }
+
+        protected override void OnEnable()
+        {
+            if (m_Group != null) m_Group.Register(this);
+        }
+
+        protected override void OnDisable()
+        {
+            if (m_Group != null) m_Group.m_Toggles.Remove(this);
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (IsActive() && IsInteractable()) isOn = !isOn;
+        }
+    }
+
+    public class ToggleGroup : UIBehaviour
+    {
+        [SerializeField] bool m_AllowSwitchOff;
+        internal readonly List<Toggle> m_Toggles = new List<Toggle>();
+
+        public bool allowSwitchOff
+        {
+            get { return m_AllowSwitchOff; }
+            set { m_AllowSwitchOff = value; }
+        }
+
+        internal void Register(Toggle t)
+        {
+            if (!m_Toggles.Contains(t)) m_Toggles.Add(t);
+        }
+
+        internal void NotifyToggleOn(Toggle toggle)
+        {
+            foreach (Toggle t in m_Toggles.ToArray())
+                if (t != toggle) t.isOn = false;
+        }
+
+        public bool AnyTogglesOn()
+        {
+            foreach (Toggle t in m_Toggles)
+                if (t.isOn) return true;
+            return false;
+        }
+
+        public void SetAllTogglesOff()
+        {
+            bool old = m_AllowSwitchOff;
+            m_AllowSwitchOff = true;
+            foreach (Toggle t in m_Toggles.ToArray()) t.isOn = false;
+            m_AllowSwitchOff = old;
+        }
+    }
+
+    public class ScrollRect : UIBehaviour
+    {
+        [SerializeField] bool m_Inertia = true;
+
+        public bool inertia
+        {
+            get { return m_Inertia; }
+            set { m_Inertia = value; }
+        }
+    }
+
+    public class CanvasScaler : UIBehaviour
+    {
+        [SerializeField] Vector2 m_ReferenceResolution = new Vector2(800f, 600f);
+
+        public Vector2 referenceResolution
+        {
+            get { return m_ReferenceResolution; }
+            set { m_ReferenceResolution = value; }
+        }
+    }
+}
