@@ -200,7 +200,6 @@ namespace UnityEngine
                 }
                 Tick("Update");
                 Coroutine.RunPass(false);
-                Tick("LateUpdate");
                 s_InEndOfFrame = true;
                 Coroutine.RunPass(true);
                 s_InEndOfFrame = false;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Vector3 m_LocalPosition = Vector3.zero;
         internal Quaternion m_LocalRotation = Quaternion.identity;
@@ -206,11 +206,6 @@ namespace UnityEngine
             List<Transform> l = m_Parent.m_Children;
             l.Remove(this);
             l.Insert(System.Math.Max(0, System.Math.Min(index, l.Count)), this);
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return new List<Transform>(m_Children).GetEnumerator();
         }
     }
 
