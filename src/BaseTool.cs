@@ -96,11 +96,19 @@ public class BaseTool : MonoBehaviour, IPointerDownHandler
         }
     }
 
+    /// <summary>
+    /// A drag cut short by disabling it never ends, so enabling it again also lets the image catch
+    /// the pointer again (BroomTool sweeps that way).
+    /// </summary>
     public void SetDragEnable(bool enable)
     {
         if (drag != null)
         {
             drag.enabled = enable;
+        }
+        if (enable && tool_default_Image != null)
+        {
+            tool_default_Image.raycastTarget = true;
         }
     }
 

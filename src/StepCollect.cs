@@ -66,12 +66,12 @@ public class StepCollect : MonoBehaviour
         }
 
         var _next = steps[m_stepIndex];
-        _next.SetActive(true);
 
         if (m_active)
         {
             m_active.SetActive(false);
         }
+        _next.SetActive(true);
         m_active = _next;
     }
 
@@ -97,12 +97,12 @@ public class StepCollect : MonoBehaviour
         }
 
         var _next = steps[m_stepIndex];
-        _next.SetActive(true);
 
         if (m_active)
         {
             m_active.SetActive(false);
         }
+        _next.SetActive(true);
         m_active = _next;
     }
 
