@@ -19,6 +19,10 @@ public class LaunchTests : GameTest
         Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "HomePage", 20f));
         Assert.Equal(0, GameData.Instance.MaxAvailableId);
         Assert.Equal(-1, GameData.Instance.NLipIndex);
+
+        Restart();
+        GameData.Instance.loadDatas();
+        Assert.False(GameData.Instance.isFirstRun());
     }
 
     [Fact]
