@@ -1,7 +1,7 @@
 // Stand-in for the studio's ads, billing and analytics SDK (PluginManager, with its internalSDk and
 // adsPlugin). It answers unpaid: no purchase succeeds, a restore finds nothing, no ad is ever ready.
 // Only the test-only methods at the end (never called by src/ or example/) report a purchase, a
-// restore, an ad reward or an ad on screen.
+// restore, a rewarded video ready, an ad reward or an ad on screen.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -46,6 +46,7 @@ public class PluginManager
     public event Action<AdType> OnAdsWillRemoveHandler;
 
     private readonly HashSet<AdType> m_adsOnScreen = new HashSet<AdType>();
+    private bool m_rewardAdReady;
 
     /// <summary>
     /// A store request starts and ends at once; the store never reports a success.
@@ -97,10 +98,17 @@ public class PluginManager
     }
 
     /// <summary>
-    /// No rewarded video or cross promotion is ever ready, so nothing shows.
+    /// No rewarded video or cross promotion is ready unless a test reported one; a ready video
+    /// shows (once) and its reward comes later through TestReportAdReward.
     /// </summary>
     public bool ShowRewardAdOrShowCrossIfRewardNotReady(Action callBack)
     {
+        if (m_rewardAdReady)
+        {
+            m_rewardAdReady = false;
+            Debug.Log("PluginManager.ShowRewardAdOrShowCrossIfRewardNotReady: rewarded video shows");
+            return true;
+        }
         Debug.Log("PluginManager.ShowRewardAdOrShowCrossIfRewardNotReady: no ad ready");
         return false;
     }
@@ -146,6 +154,15 @@ public class PluginManager
                 OnRestoreSuccessEvent(iapId);
             }
         }
+    }
+
+    /// <summary>
+    /// Test-only (nothing in src/ or example/ calls it): a rewarded video has loaded, so the next
+    /// ShowRewardAdOrShowCrossIfRewardNotReady shows it.
+    /// </summary>
+    public void TestReportRewardAdReady()
+    {
+        m_rewardAdReady = true;
     }
 
     /// <summary>
