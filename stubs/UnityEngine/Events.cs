@@ -14,17 +14,21 @@ namespace UnityEngine.Events
     {
         public Object target;
         public string methodName;
+        // The object argument of a one-parameter call (Unity's "Object" argument mode); null: no parameter.
+        public Object argument;
 
         internal void Invoke()
         {
             if (target == null) return;
             for (Type t = target.GetType(); t != null; t = t.BaseType)
             {
-                MethodInfo m = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+                MethodInfo m = (object)argument == null
+                    ? t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null)
+                    : t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, new[] { argument.GetType() }, null);
                 if (m == null) continue;
                 try
                 {
-                    m.Invoke(target, null);
+                    m.Invoke(target, (object)argument == null ? null : new object[] { argument });
                 }
                 catch (TargetInvocationException e)
                 {
@@ -40,9 +44,9 @@ namespace UnityEngine.Events
     {
         [SerializeField] internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 
-        internal void AddPersistentListener(Object target, string methodName)
+        internal void AddPersistentListener(Object target, string methodName, Object argument = null)
         {
-            m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName });
+            m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
         }
 
         protected void InvokePersistent()
