@@ -108,6 +108,8 @@ public class SceneLockedController : MonoBehaviour
 
 	public void Remove()
 	{
+		// A restore can report Levels and Full together: the second call finds the overlay leaving.
+		if (!this.enabled) return;
 		AudioManager.Instance.PlaySoundEffect("UI/KeyUnlock");
 		GameObject e = Instantiate(MyResoucesLoad.Load("17unlock")) as GameObject;
 		e.transform.position = btnLock.position;
