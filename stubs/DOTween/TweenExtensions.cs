@@ -78,10 +78,11 @@ namespace DG.Tweening
             return t;
         }
 
-        /// <summary>Kills the tween; with complete it first jumps to its end (firing OnComplete).</summary>
+        /// <summary>Kills the tween; with complete it first jumps to its end (firing OnComplete). As in
+        /// DOTween, a null tween is ignored.</summary>
         public static void Kill(this Tween t, bool complete = false)
         {
-            t.DoKill(complete);
+            if (t != null) t.DoKill(complete);
         }
 
         /// <summary>A yield instruction that ends when the tween completes or is killed.</summary>
