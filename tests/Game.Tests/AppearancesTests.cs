@@ -83,7 +83,7 @@ public class AppearancesTests : GameTest
         Assert.False(Tool("hammer").toolFinished);
         Host.Run(4f);
         Assert.True(Tool("hammer").toolFinished);
-        Assert.Equal(Quaternion.identity, Go("Board").transform.localRotation);
+        Assert.Equal(Quaternion.identity, Go("Level/Board").transform.localRotation);
         Assert.Null(Go("RepairView(Clone)"));
     }
 
