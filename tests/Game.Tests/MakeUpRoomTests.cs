@@ -91,7 +91,7 @@ public class MakeUpRoomTests : GameTest
         OpenMakeUp("N");
         Tap("browIcons/i1");
         Assert.NotNull(Go("TopCanvas/MiniShopPopUp(Clone)"));
-        Assert.Null(Tex("roleN", "N_eyebrow", "N_eyebrow0"));
+        Assert.Equal("N_eyebrow_-1", Tex("roleN", "N_eyebrow", "N_eyebrow0"));
     }
 
     [Fact]
