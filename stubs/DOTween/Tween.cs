@@ -294,6 +294,8 @@ namespace DG.Tweening
                     m_children[i].Rewind();
                 m_currentLoop = loopIndex;
             }
+            // At the loop's end every nested tween ends too, even where float sums fall just short.
+            bool end = loopTime >= Duration;
             for (int i = 0; i < m_children.Count && m_active; i++)
             {
                 Tween child = m_children[i];
@@ -302,7 +304,7 @@ namespace DG.Tweening
                     break;
                 if (child.m_complete)
                     continue;
-                child.Goto(Math.Min(local, child.FullDuration));
+                child.Goto(end ? child.FullDuration : Math.Min(local, child.FullDuration));
             }
         }
 
