@@ -302,7 +302,8 @@ namespace DG.Tweening
                     break;
                 if (child.m_complete)
                     continue;
-                child.Goto(Math.Min(local, child.FullDuration));
+                // At the Sequence's end every nested tween ends too (local can fall short by rounding).
+                child.Goto(loopTime >= Duration ? child.FullDuration : Math.Min(local, child.FullDuration));
             }
         }
 
