@@ -15,6 +15,7 @@ public static class Program
         SceneManager.LoadScene("LanchPage");
         bool home = Host.RunUntil(() => SceneManager.GetActiveScene().name == "HomePage", 60f);
         Host.Run(1f);
+        Console.WriteLine("Saved data: " + Application.persistentDataPath);
         Console.WriteLine(home ? "Reached HomePage." : "Did not reach HomePage.");
         return home ? 0 : 1;
     }
