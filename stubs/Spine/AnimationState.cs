@@ -22,7 +22,6 @@ namespace Spine
 
     public class TrackEntry
     {
-        internal int trackIndex;
         internal Animation animation;
         internal bool loop;
         internal float trackTime;
@@ -67,7 +66,6 @@ namespace Spine
             Animation animation = m_data.FindAnimation(animationName);
             if (animation == null) throw new ArgumentException("Animation not found: " + animationName, "animationName");
             var entry = new TrackEntry();
-            entry.trackIndex = trackIndex;
             entry.animation = animation;
             entry.loop = loop;
             while (m_tracks.Count <= trackIndex) m_tracks.Add(null);

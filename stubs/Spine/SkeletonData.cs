@@ -35,13 +35,11 @@ namespace Spine
 
     internal class SlotData
     {
-        internal int index;
         internal string name;
         internal string attachmentName;
 
-        internal SlotData(int index, string name, string attachmentName)
+        internal SlotData(string name, string attachmentName)
         {
-            this.index = index;
             this.name = name;
             this.attachmentName = attachmentName;
         }

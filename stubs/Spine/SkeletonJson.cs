@@ -33,7 +33,7 @@ namespace Spine
                     {
                         JsonElement a;
                         string attachment = s.TryGetProperty("attachment", out a) && a.ValueKind == JsonValueKind.String ? a.GetString() : null;
-                        data.slots.Add(new SlotData(data.slots.Count, s.GetProperty("name").GetString(), attachment));
+                        data.slots.Add(new SlotData(s.GetProperty("name").GetString(), attachment));
                     }
                 }
                 if (root.TryGetProperty("skins", out e))

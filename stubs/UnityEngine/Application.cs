@@ -44,39 +44,18 @@ namespace UnityEngine
         {
             Host.Write("OpenURL: " + url);
         }
-
-        public static void Quit()
-        {
-            Host.Write("Application.Quit");
-        }
     }
 
     public static class Time
     {
         internal static int s_FrameCount;
         internal static float s_DeltaTime;
-        internal static float s_UnscaledDeltaTime;
 
         public static float timeScale = 1f;
 
         public static float deltaTime
         {
             get { return s_DeltaTime; }
-        }
-
-        public static float unscaledDeltaTime
-        {
-            get { return s_UnscaledDeltaTime; }
-        }
-
-        public static float time
-        {
-            get { return (float)World.s_Time; }
-        }
-
-        public static float unscaledTime
-        {
-            get { return (float)World.s_UnscaledTime; }
         }
 
         public static int frameCount

@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine.Component, UnityEngine.Behaviour): parts attached to a GameObject.
-using System;
-
 namespace UnityEngine
 {
     public class Component : Object
@@ -23,25 +21,9 @@ namespace UnityEngine
             set { m_GameObject.name = value; }
         }
 
-        public string tag
-        {
-            get { return m_GameObject.tag; }
-            set { m_GameObject.tag = value; }
-        }
-
-        public bool CompareTag(string t)
-        {
-            return m_GameObject.tag == t;
-        }
-
         // Called right after AddComponent attaches the component (not on Instantiate or prefab reading).
         internal virtual void OnAdded()
         {
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return m_GameObject.GetComponent(type);
         }
 
         public T GetComponent<T>()
@@ -62,11 +44,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             return m_GameObject.GetComponentsInChildren<T>(includeInactive);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            return m_GameObject.GetComponentInParent<T>();
         }
     }
 

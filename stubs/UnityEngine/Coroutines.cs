@@ -66,7 +66,6 @@ namespace UnityEngine
         readonly MonoBehaviour m_Owner;
         readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         readonly List<Coroutine> m_Waiters = new List<Coroutine>();
-        readonly IEnumerator m_Routine;
         bool m_Done;
         Wait m_Wait;
         int m_ResumeFrame;
@@ -78,7 +77,6 @@ namespace UnityEngine
         Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             m_Owner = owner;
-            m_Routine = routine;
             m_Stack.Push(routine);
         }
 
@@ -100,12 +98,6 @@ namespace UnityEngine
         {
             foreach (Coroutine c in s_All.ToArray())
                 if (c.m_Owner == (object)owner) c.Stop();
-        }
-
-        internal static void StopByRoutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine c in s_All.ToArray())
-                if (c.m_Owner == (object)owner && c.m_Routine == routine) c.Stop();
         }
 
         void Finish()

@@ -7,8 +7,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
-    public delegate void UnityAction<T0>(T0 arg0);
-
     [Serializable]
     internal class PersistentCall
     {
@@ -65,17 +63,6 @@ namespace UnityEngine.Events
             m_Calls.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            m_Calls.Remove(call);
-        }
-
-        // Removes the listeners added from code; the persistent ones stay, as in Unity.
-        public void RemoveAllListeners()
-        {
-            m_Calls.Clear();
-        }
-
         public void Invoke()
         {
             InvokePersistent();
@@ -86,27 +73,10 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        readonly List<UnityAction<T0>> m_Calls = new List<UnityAction<T0>>();
-
-        public void AddListener(UnityAction<T0> call)
-        {
-            m_Calls.Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            m_Calls.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            m_Calls.Clear();
-        }
-
+        // The game adds no listeners from code to a one-argument event: only the persistent calls run.
         public void Invoke(T0 arg0)
         {
             InvokePersistent();
-            foreach (UnityAction<T0> a in m_Calls.ToArray()) a(arg0);
         }
     }
 }

@@ -23,12 +23,6 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name, params Type[] components) : this(name, Array.IndexOf(components, typeof(RectTransform)) >= 0, true)
-        {
-            foreach (Type t in components)
-                if (t != typeof(RectTransform) && t != typeof(Transform)) AddComponent(t);
-        }
-
         internal GameObject(string name, bool rect, bool inScene)
         {
             this.name = name;
@@ -77,11 +71,6 @@ namespace UnityEngine
             bool now = activeInHierarchy;
             if (!was && now) World.Activate(this);
             else if (was && !now) World.Deactivate(this);
-        }
-
-        public bool CompareTag(string t)
-        {
-            return tag == t;
         }
 
         public T AddComponent<T>() where T : Component
@@ -152,17 +141,6 @@ namespace UnityEngine
                 if (!c.m_Destroyed && c is T) r.Add((T)(object)c);
             foreach (Transform child in go.transform.m_Children)
                 if (includeInactive || child.gameObject.m_ActiveSelf) Collect(child.gameObject, r, includeInactive);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = m_Transform; t != null; t = t.parent)
-            {
-                if (!t.gameObject.activeInHierarchy) continue;
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default(T);
         }
 
         // "/A/B": from a root; "A/B": any object whose path ends so; "A": any object of that name. Active objects only.

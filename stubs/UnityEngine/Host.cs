@@ -79,7 +79,6 @@ namespace UnityEngine
         {
             if (!Reachable(go)) return;
             PointerEventData d = NewData(go.transform.position);
-            d.pointerPress = go;
             ExecuteEvents.Execute(go, d, ExecuteEvents.pointerDownHandler);
             ExecuteEvents.Execute(go, d, ExecuteEvents.pointerUpHandler);
             ExecuteEvents.Execute(go, d, ExecuteEvents.pointerClickHandler);
@@ -89,19 +88,15 @@ namespace UnityEngine
         {
             if (!Reachable(go)) return;
             PointerEventData d = NewData(from);
-            d.pointerDrag = go;
             SetMouse(from, true);
             ExecuteEvents.Execute(go, d, ExecuteEvents.beginDragHandler);
-            d.dragging = true;
             for (int i = 1; i <= steps; i++)
             {
                 Vector2 p = Vector2.Lerp(from, to, (float)i / steps);
-                d.delta = p - d.position;
                 d.position = p;
                 SetMouse(p, true);
                 ExecuteEvents.Execute(go, d, ExecuteEvents.dragHandler);
             }
-            d.dragging = false;
             SetMouse(to, false);
             ExecuteEvents.Execute(go, d, ExecuteEvents.endDragHandler);
         }
@@ -110,7 +105,6 @@ namespace UnityEngine
         {
             PointerEventData d = new PointerEventData(EventSystem.current);
             d.position = pos;
-            d.pressPosition = pos;
             return d;
         }
 
@@ -123,11 +117,6 @@ namespace UnityEngine
             foreach (UI.Graphic g in gs)
                 if (g.raycastTarget && g.enabled) return true;
             return false;
-        }
-
-        public static GameObject LoadTemplate(string jsonFile)
-        {
-            return PrefabReader.Read(jsonFile);
         }
 
         public static GameObject Build(string jsonFile)
@@ -172,7 +161,6 @@ namespace UnityEngine
             Time.s_FrameCount = 0;
             Time.timeScale = 1f;
             Time.s_DeltaTime = 0f;
-            Time.s_UnscaledDeltaTime = 0f;
             s_InStep = false;
             s_InEndOfFrame = false;
         }
@@ -183,7 +171,6 @@ namespace UnityEngine
             try
             {
                 SceneManagement.SceneManager.ProcessLoads();
-                Time.s_UnscaledDeltaTime = dt;
                 Time.s_DeltaTime = dt * Time.timeScale;
                 s_Time += Time.s_DeltaTime;
                 s_UnscaledTime += dt;
@@ -251,11 +238,6 @@ namespace UnityEngine
         {
             r.Add(go);
             foreach (Transform c in go.transform.m_Children) Walk(c.gameObject, r);
-        }
-
-        internal static int RootIndex(GameObject go)
-        {
-            return new List<GameObject>(Roots()).IndexOf(go);
         }
 
         internal static void SetRootIndex(GameObject go, int index)

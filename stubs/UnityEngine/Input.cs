@@ -5,16 +5,11 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Return = 13,
-        Escape = 27,
-        Space = 32
+        Escape = 27
     }
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
     }
 
@@ -75,7 +70,7 @@ namespace UnityEngine
 
         public static Touch GetTouch(int index)
         {
-            return new Touch { fingerId = index, position = s_Touches[index] };
+            return new Touch { position = s_Touches[index] };
         }
     }
 }

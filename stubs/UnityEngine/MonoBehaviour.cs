@@ -27,11 +27,6 @@ namespace UnityEngine
             if (routine != null) routine.Stop();
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Coroutine.StopByRoutine(this, routine);
-        }
-
         public void StopAllCoroutines()
         {
             Coroutine.StopAll(this);
@@ -56,11 +51,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class HeaderAttribute : Attribute
     {
-        public readonly string header;
-
         public HeaderAttribute(string header)
         {
-            this.header = header;
         }
     }
 
@@ -68,10 +60,6 @@ namespace UnityEngine
     public class SpaceAttribute : Attribute
     {
         public SpaceAttribute()
-        {
-        }
-
-        public SpaceAttribute(float height)
         {
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.Physics2D, Collider2D, BoxCollider2D, CircleCollider2D, LayerMask): point queries over 2D colliders.
+// Stand-in for the Unity engine (UnityEngine.Physics2D, Collider2D, BoxCollider2D, LayerMask): point queries over 2D colliders.
 using System;
 using System.Collections.Generic;
 
@@ -7,18 +7,6 @@ namespace UnityEngine
     public struct LayerMask
     {
         static readonly string[] s_Names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
-
-        public int value;
-
-        public static implicit operator int(LayerMask mask)
-        {
-            return mask.value;
-        }
-
-        public static implicit operator LayerMask(int v)
-        {
-            return new LayerMask { value = v };
-        }
 
         public static int NameToLayer(string layerName)
         {
@@ -108,43 +96,6 @@ namespace UnityEngine
                 Vector3 s = transform.lossyScale;
                 return new Bounds(WorldCenter, new Vector3(Math.Abs(sz.x * s.x), Math.Abs(sz.y * s.y), 0f));
             }
-        }
-    }
-
-    public class CircleCollider2D : Collider2D
-    {
-        [SerializeField] float m_Radius = 0.5f;
-
-        public float radius
-        {
-            get { return m_Radius; }
-            set { m_Radius = value; }
-        }
-
-        float WorldRadius
-        {
-            get
-            {
-                Vector3 s = transform.lossyScale;
-                return m_Radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y));
-            }
-        }
-
-        public override Bounds bounds
-        {
-            get
-            {
-                float r = WorldRadius;
-                return new Bounds(WorldCenter, new Vector3(r * 2f, r * 2f, 0f));
-            }
-        }
-
-        public override bool OverlapPoint(Vector2 point)
-        {
-            Vector3 c = WorldCenter;
-            float r = WorldRadius;
-            float dx = point.x - c.x, dy = point.y - c.y;
-            return dx * dx + dy * dy <= r * r;
         }
     }
 

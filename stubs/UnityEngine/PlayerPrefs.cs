@@ -49,15 +49,6 @@ namespace UnityEngine
             return d.ints.ContainsKey(key) || d.floats.ContainsKey(key) || d.strings.ContainsKey(key);
         }
 
-        public static void DeleteKey(string key)
-        {
-            Store d = Data;
-            d.ints.Remove(key);
-            d.floats.Remove(key);
-            d.strings.Remove(key);
-            Save();
-        }
-
         public static int GetInt(string key, int defaultValue = 0)
         {
             int v;
@@ -68,19 +59,6 @@ namespace UnityEngine
         {
             DeleteOthers(key);
             Data.ints[key] = value;
-            Save();
-        }
-
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            float v;
-            return Data.floats.TryGetValue(key, out v) ? v : defaultValue;
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            DeleteOthers(key);
-            Data.floats[key] = value;
             Save();
         }
 

@@ -7,14 +7,6 @@ using System.IO.Compression;
 
 namespace UnityEngine
 {
-    public enum TextureFormat
-    {
-        Alpha8 = 1,
-        ARGB32 = 5,
-        RGB24 = 3,
-        RGBA32 = 4
-    }
-
     public class Texture : Object
     {
         internal int m_Width;
@@ -40,10 +32,6 @@ namespace UnityEngine
             Resize(width, height);
         }
 
-        public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height)
-        {
-        }
-
         internal void Resize(int w, int h)
         {
             m_Width = w;
@@ -62,17 +50,6 @@ namespace UnityEngine
             x = Mathf.Clamp(x, 0, m_Width - 1);
             y = Mathf.Clamp(y, 0, m_Height - 1);
             return m_Pixels[y * m_Width + x];
-        }
-
-        public void SetPixels(Color[] colors)
-        {
-            if (colors.Length != m_Pixels.Length) throw new ArgumentException("Texture2D.SetPixels: array size does not match the texture");
-            Array.Copy(colors, m_Pixels, colors.Length);
-        }
-
-        public Color[] GetPixels()
-        {
-            return (Color[])m_Pixels.Clone();
         }
 
         public void Apply()
@@ -206,17 +183,6 @@ namespace UnityEngine
             get { return m_Rect; }
         }
 
-        // In pixels from the rect's bottom-left corner.
-        public Vector2 pivot
-        {
-            get { return m_Pivot; }
-        }
-
-        public float pixelsPerUnit
-        {
-            get { return m_PixelsPerUnit; }
-        }
-
         public Bounds bounds
         {
             get
@@ -241,7 +207,6 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        [SerializeField] Shader m_Shader;
         [SerializeField] Texture m_MainTexture;
 
         // Used by the prefab reader for a material written as a nested object.
@@ -252,14 +217,7 @@ namespace UnityEngine
 
         public Material(Shader shader)
         {
-            m_Shader = shader;
             name = "";
-        }
-
-        public Shader shader
-        {
-            get { return m_Shader; }
-            set { m_Shader = value; }
         }
 
         public Texture mainTexture
@@ -271,16 +229,9 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        [SerializeField] bool m_Enabled = true;
         [SerializeField] string m_SortingLayerName = "Default";
         [SerializeField] int m_SortingOrder;
         [SerializeField] Material m_Material;
-
-        public bool enabled
-        {
-            get { return m_Enabled; }
-            set { m_Enabled = value; }
-        }
 
         public string sortingLayerName
         {
@@ -297,7 +248,6 @@ namespace UnityEngine
         public Material material
         {
             get { return m_Material; }
-            set { m_Material = value; }
         }
     }
 
@@ -447,11 +397,6 @@ namespace UnityEngine
             m_Playing = m_Clip != null;
         }
 
-        public void PlayDelayed(float delay)
-        {
-            m_Playing = m_Clip != null;
-        }
-
         public void Stop()
         {
             m_Playing = false;
@@ -465,9 +410,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        [SerializeField] bool m_Orthographic = true;
-        [SerializeField] float m_OrthographicSize = Screen.height / 2f;
-
         // The enabled camera tagged MainCamera; one is created at the origin when there is none.
         public static Camera main
         {
@@ -485,27 +427,10 @@ namespace UnityEngine
             }
         }
 
-        public bool orthographic
-        {
-            get { return m_Orthographic; }
-            set { m_Orthographic = value; }
-        }
-
-        public float orthographicSize
-        {
-            get { return m_OrthographicSize; }
-            set { m_OrthographicSize = value; }
-        }
-
         // Screen pixels and world units map one to one.
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
             return new Vector3(position.x, position.y, 0f);
-        }
-
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            return new Vector3(position.x, position.y, position.z);
         }
     }
 

@@ -186,16 +186,6 @@ namespace UnityEngine
             SetSiblingIndex(int.MaxValue);
         }
 
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
-        public int GetSiblingIndex()
-        {
-            return m_Parent != null ? m_Parent.m_Children.IndexOf(this) : World.RootIndex(gameObject);
-        }
-
         public void SetSiblingIndex(int index)
         {
             if (m_Parent == null)
@@ -247,11 +237,6 @@ namespace UnityEngine
         {
             m_SizeDelta = max - min;
             anchoredPosition = (min + max) / 2f;
-        }
-
-        public Rect rect
-        {
-            get { return new Rect(-m_SizeDelta.x / 2f, -m_SizeDelta.y / 2f, m_SizeDelta.x, m_SizeDelta.y); }
         }
     }
 }

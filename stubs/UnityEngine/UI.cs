@@ -130,21 +130,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public ToggleGroup group
-        {
-            get { return m_Group; }
-            set
-            {
-                if (m_Group != null) m_Group.m_Toggles.Remove(this);
-                m_Group = value;
-                if (m_Group != null && IsActive())
-                {
-                    m_Group.Register(this);
-                    if (m_IsOn) m_Group.NotifyToggleOn(this);
-                }
-            }
-        }
-
         protected override void OnEnable()
         {
             if (m_Group != null) m_Group.Register(this);
@@ -169,7 +154,6 @@ namespace UnityEngine.UI
         public bool allowSwitchOff
         {
             get { return m_AllowSwitchOff; }
-            set { m_AllowSwitchOff = value; }
         }
 
         internal void Register(Toggle t)
