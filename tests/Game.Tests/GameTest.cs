@@ -56,6 +56,19 @@ public abstract class GameTest : IDisposable
         return Host.Build(Path.Combine(AppContext.BaseDirectory, "Scenes", file));
     }
 
+    /// <summary>
+    /// Buys packs as a player would: the shop is opened and the store reports each purchase through
+    /// the billing stand-in's test-only call. Tests start unpaid; this is how they come to own a pack.
+    /// </summary>
+    protected static void Buy(params string[] iapIds)
+    {
+        GameObject parent = new GameObject("BuyParent");
+        ShopController.ShowShop(parent.transform);
+        foreach (string iapId in iapIds) PluginManager.Instance.TestReportPurchase(iapId);
+        UnityEngine.Object.Destroy(parent);
+        Host.Step();
+    }
+
     protected static T Get<T>(string path) where T : Component
     {
         return GameObject.Find(path).GetComponent<T>();

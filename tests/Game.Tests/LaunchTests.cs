@@ -31,7 +31,7 @@ public class LaunchTests : GameTest
         Launch();
         Host.Run(1f);
         GameData.Instance.setMaxAvailableId(3);
-        UnlockManager.instance.isAdsUnlocked = true;
+        Buy(AppConfigs.Iapid_Ads);
 
         Restart();
         Launch();

@@ -122,7 +122,7 @@ public class ShopTests : GameTest
     [Fact]
     public void OwnedPacksAreNotBoughtAgain()
     {
-        Unlocks.isToolsUnlocked = Unlocks.isLevelsUnlocked = Unlocks.isAdsUnlocked = true;
+        Buy(AppConfigs.Iapid_Tools, AppConfigs.Iapid_Levels, AppConfigs.Iapid_Ads);
         ShopController shop = OpenShop();
         foreach (string btn in new[] { "btnFull", "btnTools", "btnLevels", "btnAds" })
             Tap(shop, "Content/" + btn);

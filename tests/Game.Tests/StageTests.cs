@@ -45,7 +45,7 @@ public class StageTests : GameTest
 
     static void AllTools()
     {
-        UnlockManager.instance.isToolsUnlocked = true;
+        Buy(AppConfigs.Iapid_Tools);
         UseRemote();
         DragTo("BgTool", "Bg");
         Host.Run(5f);
@@ -146,7 +146,7 @@ public class StageTests : GameTest
     {
         Open();
         UseRemote();
-        UnlockManager.instance.isToolsUnlocked = true;
+        Buy(AppConfigs.Iapid_Tools);
         DragTo("Wand", "Wand");
         Host.Run(4f);
         Assert.NotNull(Find("Stage/Sparkles"));
