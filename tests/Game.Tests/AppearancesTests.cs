@@ -35,7 +35,7 @@ public class AppearancesTests : GameTest
     static void Open(bool owned = true)
     {
         GameData.Instance.CurrentLevelId = 5;
-        UnlockManager.instance.isToolsUnlocked = owned;
+        if (owned) Buy(AppConfigs.Iapid_Tools);
         Build("Appearances.json");
         Host.Run(1f);
     }
