@@ -87,6 +87,23 @@ public class TrainingRoomTests : GameTest
         Host.Run(2f);
     }
 
+    // The buttons every level shares: the checklist ticks the finished tools, the shop opens.
+    [Fact]
+    public void TheChecklistTicksTheDoneToolsAndTheShopOpens()
+    {
+        new GameObject("CanvasUI").transform.SetParent(new GameObject("Level").transform, false);
+        DragTo("PlateN/cloth", "Room/N/zone/body");
+        Host.Run(3f);
+        Host.Click(Go("Btns/check"));
+        Host.Run(2f);
+        CheckListView view = CheckListView.instance;
+        Assert.True(view.checkItems[0].done.activeSelf);
+        Assert.False(view.checkItems[1].done.activeSelf);
+        Host.Click(Go("Btns/shop"));
+        Host.Run(1f);
+        Assert.NotNull(Object.FindObjectOfType<ShopController>());
+    }
+
     [Fact]
     public void TheRoleButtonSwapsTheTwinAndHerPlate()
     {
