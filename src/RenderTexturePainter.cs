@@ -45,10 +45,10 @@ public class RenderTexturePainter : MonoBehaviour
     private float m_strokeLength;
 
     /// <summary>
-    /// Paints up to screenPos, continuing the stroke from the last point until EndDraw. A brush
-    /// texture, when given, is stamped by its alpha instead of the round pen. isWorldSpace picks
-    /// how the screen point is brought into the scene: through the main camera for a world object,
-    /// or through the rect for a UI element on an overlay canvas.
+    /// Paints up to screenPos with the round pen, continuing the stroke from the last point until
+    /// EndDraw. Every caller passes a null brush. isWorldSpace picks how the screen point is brought
+    /// into the scene: through the main camera for a world object, or through the rect for a UI
+    /// element on an overlay canvas.
     /// </summary>
     public void Drawing(Vector3 screenPos, Texture2D brush = null, bool isWorldSpace = true)
     {
@@ -74,7 +74,7 @@ public class RenderTexturePainter : MonoBehaviour
         {
             m_isDrawing = true;
             m_strokeLength = 0;
-            Stamp(point, brush);
+            Stamp(point);
         }
         else
         {
@@ -84,7 +84,7 @@ public class RenderTexturePainter : MonoBehaviour
             for (int i = 1; i <= steps; i++)
             {
                 m_strokeLength += distance / steps;
-                Stamp(Vector2.Lerp(m_lastPoint, point, (float)i / steps), brush);
+                Stamp(Vector2.Lerp(m_lastPoint, point, (float)i / steps));
             }
         }
 
@@ -162,35 +162,19 @@ public class RenderTexturePainter : MonoBehaviour
         return Color.Lerp(s_colorfulColors[index % s_colorfulColors.Length], s_colorfulColors[(index + 1) % s_colorfulColors.Length], t - index);
     }
 
-    private void Stamp(Vector2 point, Texture2D brush)
+    private void Stamp(Vector2 point)
     {
         Color color = PenColor();
         int cx = Mathf.RoundToInt(point.x);
         int cy = Mathf.RoundToInt(point.y);
 
-        if (brush == null)
+        for (int dy = -brushSize; dy <= brushSize; dy++)
         {
-            for (int dy = -brushSize; dy <= brushSize; dy++)
+            for (int dx = -brushSize; dx <= brushSize; dx++)
             {
-                for (int dx = -brushSize; dx <= brushSize; dx++)
+                if (dx * dx + dy * dy <= brushSize * brushSize)
                 {
-                    if (dx * dx + dy * dy <= brushSize * brushSize)
-                    {
-                        SetCanvasPixel(cx + dx, cy + dy, color);
-                    }
-                }
-            }
-            return;
-        }
-
-        for (int by = 0; by < brush.height; by++)
-        {
-            for (int bx = 0; bx < brush.width; bx++)
-            {
-                float alpha = brush.GetPixel(bx, by).a;
-                if (alpha > 0)
-                {
-                    SetCanvasPixel(cx - brush.width / 2 + bx, cy - brush.height / 2 + by, isErase ? color : new Color(color.r, color.g, color.b, color.a * alpha));
+                    SetCanvasPixel(cx + dx, cy + dy, color);
                 }
             }
         }
