@@ -59,7 +59,7 @@ namespace UnityEngine
 
     public sealed class Coroutine : YieldInstruction
     {
-        enum Wait { Frame, Seconds, EndOfFrame, Nested, Custom, Async }
+        enum Wait { Frame, Seconds, EndOfFrame, Nested, Custom }
 
         internal static readonly List<Coroutine> s_All = new List<Coroutine>();
 
@@ -72,7 +72,6 @@ namespace UnityEngine
         double m_ResumeTime;
         Coroutine m_WaitingOn;
         CustomYieldInstruction m_Custom;
-        AsyncOperation m_Async;
 
         Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
@@ -169,13 +168,6 @@ namespace UnityEngine
                 m_Wait = Wait.Custom;
                 return true;
             }
-            if (y is AsyncOperation)
-            {
-                m_Async = (AsyncOperation)y;
-                if (m_Async.isDone) return false;
-                m_Wait = Wait.Async;
-                return true;
-            }
             if (y is IEnumerator)
             {
                 m_Stack.Push((IEnumerator)y);
@@ -196,8 +188,6 @@ namespace UnityEngine
                     return Time.frameCount >= m_ResumeFrame && World.s_Time >= m_ResumeTime - 1e-6;
                 case Wait.Custom:
                     return Time.frameCount >= m_ResumeFrame && !m_Custom.keepWaiting;
-                case Wait.Async:
-                    return m_Async.isDone;
                 case Wait.Nested:
                     return m_WaitingOn.m_Done && !s_All.Contains(m_WaitingOn) && m_WaitingOn.m_Stack.Count == 0;
             }

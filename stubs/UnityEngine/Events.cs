@@ -69,14 +69,4 @@ namespace UnityEngine.Events
             foreach (UnityAction a in m_Calls.ToArray()) a();
         }
     }
-
-    [Serializable]
-    public class UnityEvent<T0> : UnityEventBase
-    {
-        // The game adds no listeners from code to a one-argument event: only the persistent calls run.
-        public void Invoke(T0 arg0)
-        {
-            InvokePersistent();
-        }
-    }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.Vector2/3/4, Quaternion, Color, Color32, Rect, Bounds, Mathf, Random): value types and maths.
+// Stand-in for the Unity engine (UnityEngine.Vector2/3, Quaternion, Color, Color32, Rect, Bounds, Mathf, Random): value types and maths.
 using System;
 using System.Globalization;
 
@@ -88,27 +88,6 @@ namespace UnityEngine
         public override string ToString() { return "(" + F(x) + ", " + F(y) + ", " + F(z) + ")"; }
 
         internal static string F(float v) { return v.ToString("F2", CultureInfo.InvariantCulture); }
-    }
-
-    public struct Vector4 : IEquatable<Vector4>
-    {
-        public float x;
-        public float y;
-        public float z;
-        public float w;
-
-        public Vector4(float x, float y, float z, float w)
-        {
-            this.x = x;
-            this.y = y;
-            this.z = z;
-            this.w = w;
-        }
-
-        public bool Equals(Vector4 o) { return x == o.x && y == o.y && z == o.z && w == o.w; }
-        public override bool Equals(object o) { return o is Vector4 && Equals((Vector4)o); }
-        public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
-        public override string ToString() { return "(" + Vector3.F(x) + ", " + Vector3.F(y) + ", " + Vector3.F(z) + ", " + Vector3.F(w) + ")"; }
     }
 
     public struct Quaternion : IEquatable<Quaternion>

@@ -10,7 +10,6 @@ namespace UnityEngine
         sealed class Store
         {
             public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
         }
 
@@ -46,7 +45,7 @@ namespace UnityEngine
         public static bool HasKey(string key)
         {
             Store d = Data;
-            return d.ints.ContainsKey(key) || d.floats.ContainsKey(key) || d.strings.ContainsKey(key);
+            return d.ints.ContainsKey(key) || d.strings.ContainsKey(key);
         }
 
         public static int GetInt(string key, int defaultValue = 0)
@@ -79,7 +78,6 @@ namespace UnityEngine
         {
             Store d = Data;
             d.ints.Remove(key);
-            d.floats.Remove(key);
             d.strings.Remove(key);
         }
     }

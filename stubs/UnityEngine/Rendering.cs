@@ -2,8 +2,6 @@
 // AudioClip/AudioSource/Camera/Canvas/RectTransformUtility): state holders; nothing is drawn or heard.
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.IO.Compression;
 
 namespace UnityEngine
 {
@@ -59,95 +57,21 @@ namespace UnityEngine
 
     public static class ImageConversion
     {
-        // Decodes a PNG (8-bit, non-interlaced) into the texture; false when the data is not a PNG.
+        // Sizes the texture from the PNG header; nothing reads loaded pixels, so they stay blank.
+        // False when the data is not a PNG.
         public static bool LoadImage(this Texture2D tex, byte[] data)
         {
             byte[] sig = { 137, 80, 78, 71, 13, 10, 26, 10 };
-            if (data == null || data.Length < 33) return false;
+            if (data == null || data.Length < 24) return false;
             for (int i = 0; i < 8; i++)
                 if (data[i] != sig[i]) return false;
-            int w = 0, h = 0, depth = 0, type = 0, interlace = 0;
-            var idat = new MemoryStream();
-            byte[] palette = null, trns = null;
-            int p = 8;
-            while (p + 8 <= data.Length)
-            {
-                int len = (data[p] << 24) | (data[p + 1] << 16) | (data[p + 2] << 8) | data[p + 3];
-                string kind = System.Text.Encoding.ASCII.GetString(data, p + 4, 4);
-                int d = p + 8;
-                if (kind == "IHDR")
-                {
-                    w = (data[d] << 24) | (data[d + 1] << 16) | (data[d + 2] << 8) | data[d + 3];
-                    h = (data[d + 4] << 24) | (data[d + 5] << 16) | (data[d + 6] << 8) | data[d + 7];
-                    depth = data[d + 8];
-                    type = data[d + 9];
-                    interlace = data[d + 12];
-                }
-                else if (kind == "PLTE") palette = Slice(data, d, len);
-                else if (kind == "tRNS") trns = Slice(data, d, len);
-                else if (kind == "IDAT") idat.Write(data, d, len);
-                else if (kind == "IEND") break;
-                p = d + len + 4;
-            }
-            if (depth != 8 || interlace != 0) throw new NotImplementedException("PNG with bit depth " + depth + (interlace != 0 ? ", interlaced" : ""));
-            int channels = type == 0 ? 1 : type == 2 ? 3 : type == 3 ? 1 : type == 4 ? 2 : 4;
-            idat.Position = 0;
-            byte[] raw;
-            using (var z = new ZLibStream(idat, CompressionMode.Decompress))
-            using (var o = new MemoryStream())
-            {
-                z.CopyTo(o);
-                raw = o.ToArray();
-            }
-            int stride = w * channels;
-            byte[] prev = new byte[stride], cur = new byte[stride];
-            tex.Resize(w, h);
-            for (int y = 0; y < h; y++)
-            {
-                int f = raw[y * (stride + 1)];
-                Array.Copy(raw, y * (stride + 1) + 1, cur, 0, stride);
-                for (int i = 0; i < stride; i++)
-                {
-                    int a = i >= channels ? cur[i - channels] : 0, b = prev[i], c = i >= channels ? prev[i - channels] : 0;
-                    int add = f == 1 ? a : f == 2 ? b : f == 3 ? (a + b) / 2 : f == 4 ? Paeth(a, b, c) : 0;
-                    cur[i] = (byte)(cur[i] + add);
-                }
-                for (int x = 0; x < w; x++)
-                {
-                    int i = x * channels;
-                    Color32 col;
-                    switch (type)
-                    {
-                        case 0: col = new Color32(cur[i], cur[i], cur[i], 255); break;
-                        case 2: col = new Color32(cur[i], cur[i + 1], cur[i + 2], 255); break;
-                        case 3:
-                            int k = cur[i];
-                            col = new Color32(palette[k * 3], palette[k * 3 + 1], palette[k * 3 + 2], trns != null && k < trns.Length ? trns[k] : (byte)255);
-                            break;
-                        case 4: col = new Color32(cur[i], cur[i], cur[i], cur[i + 1]); break;
-                        default: col = new Color32(cur[i], cur[i + 1], cur[i + 2], cur[i + 3]); break;
-                    }
-                    // PNG rows run top to bottom; Unity's y runs bottom to top.
-                    tex.m_Pixels[(h - 1 - y) * w + x] = col;
-                }
-                byte[] t = prev;
-                prev = cur;
-                cur = t;
-            }
+            tex.Resize(ReadInt(data, 16), ReadInt(data, 20));
             return true;
         }
 
-        static byte[] Slice(byte[] d, int start, int len)
+        static int ReadInt(byte[] d, int p)
         {
-            byte[] r = new byte[len];
-            Array.Copy(d, start, r, 0, len);
-            return r;
-        }
-
-        static int Paeth(int a, int b, int c)
-        {
-            int p = a + b - c, pa = Math.Abs(p - a), pb = Math.Abs(p - b), pc = Math.Abs(p - c);
-            return pa <= pb && pa <= pc ? a : pb <= pc ? b : c;
+            return (d[p] << 24) | (d[p + 1] << 16) | (d[p + 2] << 8) | d[p + 3];
         }
     }
 

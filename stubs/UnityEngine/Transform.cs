@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine.Transform, UnityEngine.RectTransform): hierarchy, local/world position, rotation and scale.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine

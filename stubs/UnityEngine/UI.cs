@@ -104,82 +104,36 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Toggle : Selectable, IPointerClickHandler
+    // Nothing reads a toggle's state back, so it is only held; the group can switch its toggles off.
+    public class Toggle : Selectable
     {
-        public class ToggleEvent : UnityEvent<bool>
-        {
-        }
-
         [SerializeField] bool m_IsOn;
         [SerializeField] ToggleGroup m_Group;
-        public ToggleEvent onValueChanged = new ToggleEvent();
 
         public bool isOn
         {
             get { return m_IsOn; }
-            set
-            {
-                if (m_IsOn == value) return;
-                m_IsOn = value;
-                if (m_Group != null && IsActive() && (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff)))
-                {
-                    m_IsOn = true;
-                    m_Group.NotifyToggleOn(this);
-                }
-                onValueChanged.Invoke(m_IsOn);
-            }
+            set { m_IsOn = value; }
         }
 
         protected override void OnEnable()
         {
-            if (m_Group != null) m_Group.Register(this);
+            if (m_Group != null && !m_Group.m_Toggles.Contains(this)) m_Group.m_Toggles.Add(this);
         }
 
         protected override void OnDisable()
         {
             if (m_Group != null) m_Group.m_Toggles.Remove(this);
         }
-
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (IsActive() && IsInteractable()) isOn = !isOn;
-        }
     }
 
     public class ToggleGroup : UIBehaviour
     {
-        [SerializeField] bool m_AllowSwitchOff;
         internal readonly List<Toggle> m_Toggles = new List<Toggle>();
-
-        public bool allowSwitchOff
-        {
-            get { return m_AllowSwitchOff; }
-        }
-
-        internal void Register(Toggle t)
-        {
-            if (!m_Toggles.Contains(t)) m_Toggles.Add(t);
-        }
-
-        internal void NotifyToggleOn(Toggle toggle)
-        {
-            foreach (Toggle t in m_Toggles.ToArray())
-                if (t != toggle) t.isOn = false;
-        }
-
-        public bool AnyTogglesOn()
-        {
-            foreach (Toggle t in m_Toggles)
-                if (t.isOn) return true;
-            return false;
-        }
 
         public void SetAllTogglesOff()
         {
-            bool old = m_AllowSwitchOff;
-            m_AllowSwitchOff = true;
-            foreach (Toggle t in m_Toggles.ToArray()) t.isOn = false;
-            m_AllowSwitchOff = old;
+            foreach (Toggle t in m_Toggles) t.isOn = false;
         }
     }
 
