@@ -31,7 +31,7 @@ namespace Spine.Unity
                 Debug.LogError("Missing SkeletonData asset on " + name);
                 return;
             }
-            SkeletonData data = skeletonDataAsset.GetSkeletonData(false);
+            SkeletonData data = skeletonDataAsset.GetSkeletonData();
             if (data == null) return;
             skeleton = new Spine.Skeleton(data);
             state = new Spine.AnimationState(data);

@@ -11,13 +11,13 @@ namespace Spine.Unity
 
         private SkeletonData m_skeletonData;
 
-        public SkeletonData GetSkeletonData(bool quiet = false)
+        public SkeletonData GetSkeletonData()
         {
             if (m_skeletonData != null) return m_skeletonData;
             string file = Application.dataPath + "/Resources/" + skeletonJSON + ".json";
             if (string.IsNullOrEmpty(skeletonJSON) || !System.IO.File.Exists(file))
             {
-                if (!quiet) Debug.LogError("Missing SkeletonData source: " + file);
+                Debug.LogError("Missing SkeletonData source: " + file);
                 return null;
             }
             m_skeletonData = SkeletonJson.ReadSkeletonData(file);

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using Spine;
 using UnityEngine;
 using Xunit;
 
@@ -67,6 +68,26 @@ public abstract class GameTest : IDisposable
         foreach (string iapId in iapIds) PluginManager.Instance.TestReportPurchase(iapId);
         UnityEngine.Object.Destroy(parent);
         Host.Step();
+    }
+
+    /// <summary>
+    /// The attachment a skeleton's slot shows now (null: empty); the Spine stand-in keeps its slots
+    /// to itself.
+    /// </summary>
+    protected static string Shown(Skeleton skeleton, string slot)
+    {
+        const BindingFlags F = BindingFlags.Instance | BindingFlags.NonPublic;
+        object s = ((IList)typeof(Skeleton).GetField("slots", F).GetValue(skeleton))[skeleton.FindSlotIndex(slot)];
+        return ((Attachment)s.GetType().GetField("Attachment", F).GetValue(s))?.Name;
+    }
+
+    /// <summary>
+    /// The texture file a region attachment draws (null: the skeleton's own art).
+    /// </summary>
+    protected static string TextureOf(Skeleton skeleton, string slot, string attachment)
+    {
+        RegionAttachment a = (RegionAttachment)skeleton.GetAttachment(slot, attachment);
+        return a.RendererObject == null ? null : ((AtlasRegion)a.RendererObject).page.name;
     }
 
     protected static T Get<T>(string path) where T : Component

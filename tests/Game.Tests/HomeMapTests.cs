@@ -1,5 +1,3 @@
-using System.Collections;
-using System.Reflection;
 using Spine;
 using Spine.Unity;
 using UnityEngine;
@@ -143,22 +141,11 @@ public class HomeMapTests : GameTest
         SkeletonAnimation girls = Get<SkeletonAnimation>("Level/girls");
         Assert.Equal("map_stand_by", girls.state.GetCurrent(0).Animation.Name); // every make-up layer loaded
         Assert.Equal("N_dress_B", Shown(girls.skeleton, "N_cloth"));
-        Assert.Equal("N_eyeshadow_3", Texture(girls.skeleton, "N_eyeshadow", "N_eyeshadow5"));
-        Assert.Equal("N_lash_2", Texture(girls.skeleton, "N_lash", "N_lash0"));
-        Assert.Equal("G_mouth_1_0", Texture(girls.skeleton, "G_mouth", "G_mouth_0"));
+        Assert.Equal("N_eyeshadow_3", TextureOf(girls.skeleton, "N_eyeshadow", "N_eyeshadow5"));
+        Assert.Equal("N_lash_2", TextureOf(girls.skeleton, "N_lash", "N_lash0"));
+        Assert.Equal("G_mouth_1_0", TextureOf(girls.skeleton, "G_mouth", "G_mouth_0"));
     }
 
-    static string Texture(Skeleton s, string slot, string name)
-    {
-        return ((AtlasRegion)((RegionAttachment)s.GetAttachment(slot, name)).RendererObject).page.name;
-    }
-
-    static string Shown(Skeleton s, string slot)
-    {
-        const BindingFlags f = BindingFlags.Instance | BindingFlags.NonPublic;
-        object sl = ((IList)typeof(Skeleton).GetField("slots", f).GetValue(s))[s.FindSlotIndex(slot)];
-        return ((Attachment)sl.GetType().GetField("Attachment", f).GetValue(sl))?.Name;
-    }
 
     [Fact]
     public void ReturningWithAFinishedLevelCompletesItAndEverySecondTimeAsksForARating()

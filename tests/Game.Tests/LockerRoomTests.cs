@@ -1,5 +1,3 @@
-using System.Collections;
-using System.Reflection;
 using Spine;
 using Spine.Unity;
 using UnityEngine;
@@ -24,9 +22,7 @@ public class LockerRoomTests : GameTest
     // The attachment a twin's slot shows now (null: empty); the skeleton keeps its slots to itself.
     static string Slot(string t, string slot)
     {
-        Skeleton sk = Go(t + "/npc").GetComponent<SkeletonAnimation>().skeleton;
-        object s = ((IList)typeof(Skeleton).GetField("slots", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(sk))[sk.FindSlotIndex(slot)];
-        return ((Attachment)s.GetType().GetField("Attachment", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(s))?.Name;
+        return Shown(Go(t + "/npc").GetComponent<SkeletonAnimation>().skeleton, slot);
     }
 
     static void Drag(GameObject go, Vector2 to, int steps = 5)

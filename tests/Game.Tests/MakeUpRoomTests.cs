@@ -33,8 +33,7 @@ public class MakeUpRoomTests : GameTest
     /// <summary>The texture file the twin's makeup attachment now draws (null: the skeleton's own).</summary>
     static string Tex(string role, string slot, string attachment)
     {
-        var a = (RegionAttachment)Get<MapGirlsController>(role).AniController.skeleton.GetAttachment(slot, attachment);
-        return a.RendererObject == null ? null : ((AtlasRegion)a.RendererObject).page.name;
+        return TextureOf(Get<MapGirlsController>(role).AniController.skeleton, slot, attachment);
     }
 
     static void OpenMakeUp(string r)

@@ -88,8 +88,7 @@ public class StageTests : GameTest
 
     static string Skin(string who, string slot, string att)
     {
-        var a = (RegionAttachment)Get<SkeletonAnimation>("Stage/" + who).skeleton.GetAttachment(slot, att);
-        return ((AtlasRegion)a.RendererObject).page.name;
+        return TextureOf(Get<SkeletonAnimation>("Stage/" + who).skeleton, slot, att);
     }
 
     [Fact]

@@ -1,5 +1,3 @@
-using System.Collections;
-using System.Reflection;
 using Spine;
 using Spine.Unity;
 using UnityEngine;
@@ -30,13 +28,7 @@ public class TrainingRoomTests : GameTest
     static bool Scene(string name, float max = 5f) => Host.RunUntil(() => SceneManager.GetActiveScene().name == name, max);
 
     // The attachment a twin's slot shows now (null: empty); the skeleton keeps its slots to itself.
-    static string Slot(string twin, string slot)
-    {
-        const BindingFlags F = BindingFlags.NonPublic | BindingFlags.Instance;
-        Skeleton sk = Npc(twin).skeleton;
-        object s = ((IList)typeof(Skeleton).GetField("slots", F).GetValue(sk))[sk.FindSlotIndex(slot)];
-        return ((Attachment)s.GetType().GetField("Attachment", F).GetValue(s))?.Name;
-    }
+    static string Slot(string twin, string slot) => Shown(Npc(twin).skeleton, slot);
 
     // A finger held down over frames: it presses at the first point, moves on to each later one 0.4 s apart, and lets go.
     static PointerEventData Stroke(string path, bool release, params Vector2[] pts)
