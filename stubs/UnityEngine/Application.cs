@@ -73,12 +73,12 @@ namespace UnityEngine
 
         public static void LogWarning(object message)
         {
-            Host.Write(message == null ? "Null" : message.ToString());
+            Log(message);
         }
 
         public static void LogError(object message)
         {
-            Host.Write(message == null ? "Null" : message.ToString());
+            Log(message);
         }
     }
 
