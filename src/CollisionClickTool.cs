@@ -99,8 +99,9 @@ public class CollisionClickTool : BaseTool, IPointerClickHandler
     }
 
     /// <summary>
-    /// Lifts the lock once the pack is owned. Also reached from Messenger after this item may have
-    /// been destroyed, which is then ignored.
+    /// Lifts the lock once the pack is owned. Also reached from the mini shop's free unlock after
+    /// this item may have been destroyed, which is then ignored (Messenger drops such listeners
+    /// itself).
     /// </summary>
     private void RefreshLock()
     {
