@@ -61,6 +61,7 @@ public class StepCollect : MonoBehaviour
         {
             if (m_stepIndex >= steps.Length)
             {
+                m_stepIndex = steps.Length;
                 return;
             }
         }
@@ -92,6 +93,7 @@ public class StepCollect : MonoBehaviour
             // Without cycling the index can go to -1, which IsOver reports as over.
             if (m_stepIndex < 0)
             {
+                m_stepIndex = -1;
                 return;
             }
         }

@@ -72,6 +72,18 @@ public class ComponentTests : GameTest
         steps.PrevStep();
         Assert.Equal("A", shown());
         Assert.Equal(0, steps.stepIndex);
+
+        steps.isRecycle = false;
+        steps.PrevStep();
+        steps.PrevStep();
+        steps.NextStep();
+        Assert.Equal("A", shown());
+        steps.NextStep();
+        steps.NextStep();
+        steps.NextStep();
+        steps.NextStep();
+        steps.PrevStep();
+        Assert.Equal("C", shown());
     }
 
     [Fact]
