@@ -264,9 +264,7 @@ public class TrainingRoomDrawLine : MonoBehaviour, IBeginDragHandler, IEndDragHa
             OnStepFinish(curTip);
         }
 
-        // curTip has not moved past the last group yet, so this branch never runs. After the last
-        // group, curTip moves past the end and input stays enabled.
-        if (curTip >= pointGroups.Length)
+        if (curTip + 1 >= pointGroups.Length)
         {
             GetComponent<Graphic>().raycastTarget = false;
             yield break;

@@ -217,6 +217,12 @@ public class TrainingRoomTests : GameTest
         Dots(1, 0, 1, 2);
         Host.Run(2.6f);
         Assert.Equal("zhunbeidongzuo_qian", Anim("G"));
+        Host.Run(1.5f);
+        Dots(2, 0, 1, 2);
+        Host.Run(3f);
+        Vector3 cursor = Go("Dots/cursor").transform.position;
+        Host.Drag(Go("Dots"), Pos("Dots/g2/p2"), Pos("Dots/g2/p0"));
+        Assert.Equal(cursor, Go("Dots/cursor").transform.position);
     }
 
     [Fact]
