@@ -78,10 +78,11 @@ public class RubTool : BaseTool
     }
 
     /// <summary>
-    /// Called once, when a collider reaches rubCount.
+    /// Called once, when a collider reaches rubCount: its hint arrow goes.
     /// </summary>
     protected virtual void OnRubEnd(Collider2D col)
     {
+        removeIndicator(col.gameObject.name);
         if (OnRubSuccessEvent != null)
         {
             OnRubSuccessEvent(this, col);

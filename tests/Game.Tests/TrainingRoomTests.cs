@@ -166,6 +166,7 @@ public class TrainingRoomTests : GameTest
         Assert.NotNull(GameObject.Find("UI/18stepfinish(Clone)"));
         Host.Run(0.6f);
         Assert.Equal(1f, Scale("Room"), 3);
+        Assert.Null(GameObject.Find("Indicators/Indicator(Clone)"));
     }
 
     [Fact]
