@@ -189,11 +189,14 @@ public class UIController : BaseLoad
 
     /// <summary>
     /// Subclasses save their looks first. The map reads ToCompleteId, marks the level complete and
-    /// plays its story.
+    /// plays its story; a level completed before is not handed over again.
     /// </summary>
     public virtual void levelDone()
     {
-        GameData.Instance.ToCompleteId = GameData.Instance.CurrentLevelId;
+        if (GameData.Instance.CurrentLevelId > GameData.Instance.CurMaxCompleteLevel)
+        {
+            GameData.Instance.ToCompleteId = GameData.Instance.CurrentLevelId;
+        }
         backToMap(true);
     }
 

@@ -256,6 +256,23 @@ public class HomeMapTests : GameTest
     }
 
     [Fact]
+    public void FinishingACompletedStageAgainKeepsTheProgress()
+    {
+        Host.RegisterScene("MapPage", () => Build("Map.json"));
+        for (int i = 1; i <= 3; i++) Data.completeLevel(i);
+        Data.setMaxAvailableId(4);
+        Data.CurrentLevelId = 1;
+        UIController level = new GameObject("Level").AddComponent<UIController>();
+        level.enabled = false;
+        level.levelDone();
+        Assert.True(Host.RunUntil(() => Scene == "MapPage", 10f));
+        Host.Run(15f);
+        Assert.Equal(4, Data.MaxAvailableId);
+        Host.Click(Stage(4).gameObject);
+        Assert.Equal(4, Data.CurrentLevelId);
+    }
+
+    [Fact]
     public void AStoryCutOffByAQuitReplaysOnTheNextReturn()
     {
         Map(done: 2, max: 2, current: 2);
