@@ -42,8 +42,7 @@ public class ActionIconDown : MonoBehaviour
         // callback reports a miss.
         complete = true;
 
-        // Appends to the one sequence made in Start rather than a fresh one, so every Show adds
-        // tweens to that same sequence.
+        sequence = DOTween.Sequence();
         sequence.Append(transform.DOScale(Vector3.one, 0.3f).OnStart(()=> {
             isLegal = false;
         }).SetAutoKill());

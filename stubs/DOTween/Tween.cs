@@ -12,10 +12,8 @@
 // - A tween whose target (a UnityEngine.Object) has been destroyed is killed quietly, without
 //   callbacks; inside a Sequence the whole Sequence goes.
 // - Sequences hold tweens placed one after the other by Append and run in linear time.
-//   An empty Sequence completes (and is killed) on its first update, as in DOTween. Unlike DOTween,
-//   which refuses to Append to a Sequence that has completed or been killed, Append here starts such
-//   a Sequence over with only the new tween in it, so code that keeps one Sequence and appends to it
-//   for every use (ActionIconDown) animates each time. Appending to a running Sequence adds at its end.
+//   An empty Sequence completes (and is killed) on its first update. A Sequence that has started,
+//   completed or been killed takes no new tweens: the tween given to Append plays on its own.
 using System;
 using System.Collections.Generic;
 using DG.Tweening.Core;
@@ -247,31 +245,16 @@ namespace DG.Tweening
             }
         }
 
-        /// <summary>Adds the tween at the end of the Sequence (see the rules at the top for a finished Sequence).</summary>
+        /// <summary>Adds the tween at the end of the Sequence, unless the Sequence has started or been killed.</summary>
         public Sequence Append(Tween t)
         {
-            if (!m_active || m_complete)
-                StartOver();
+            if (!m_active || m_started)
+                return this;
             t.m_sequenceStart = Duration;
             t.m_sequence = this;
             TweenManager.Remove(t);
             m_children.Add(t);
             return this;
-        }
-
-        void StartOver()
-        {
-            m_children.Clear();
-            m_time = 0f;
-            m_started = false;
-            m_complete = false;
-            m_completedLoops = 0;
-            m_currentLoop = 0;
-            if (!m_active)
-            {
-                m_active = true;
-                TweenManager.Add(this);
-            }
         }
 
         internal override void Startup()
