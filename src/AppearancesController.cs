@@ -320,6 +320,7 @@ public class AppearancesController : UIController
         LogoView view = viewPrefab.transform.GetComponent<LogoView>();
         view.OnSuccess += (index) =>
         {
+            logoTool.drag.enabled = false;
             // Index 3, for example, loads "Level5/UI/View/LogoView/Logo_3/logo_3.png". The logo
             // tool finishes only once that sprite has loaded.
             StartCoroutine(LoadSpriteAndReplace(LogoBasePath + "Logo_" + index + "/logo_" + index + ".png", logo, t =>
@@ -333,6 +334,8 @@ public class AppearancesController : UIController
         };
         view.OnCloseEnd += () =>
         {
+            // The logo tool comes back for another try; OnSuccess, raised after this, keeps it off.
+            logoTool.SetDragEnable(true);
             Destroy(view.gameObject);
         };
         view.show(startPos);

@@ -254,6 +254,13 @@ public class AppearancesTests : GameTest
         Assert.Null(Go("LogoView(Clone)"));
         Assert.Null(Art("Level/Logo"));
         Assert.False(Tool("logo").toolFinished);
+
+        PickLogo(1);
+        for (int j = 0; j < 4; j++) Place("P1/f" + j, "T1/s" + j);
+        Host.Run(6.3f);
+        Assert.Equal("logo_1", Art("Level/Logo"));
+        Assert.True(Tool("logo").toolFinished);
+        Assert.False(Tool("logo").drag.enabled);
     }
 
     static void FinishAllTools()
