@@ -376,14 +376,14 @@ public class MapGirlsController : BaseLoad {
 
     /// <summary>
     /// No index -1 branch here: -1 is used in the path like any other index. The attachment is
-    /// replaced in the skin, but not set on the slot here. It shows because ChangeCloth already set
-    /// "G_lash0" / "N_lash0", and the skin lookup resolves to the new attachment.
+    /// replaced in the skin and then set on the slot again, so the slot picks up the new object.
     /// </summary>
     public virtual void SetEyeLash(Role role, int index) {
         if (index < -1) return;
         if (role == Role.Gabbi) {
             StartCoroutine(LoadTexture(GEyeLashBasePath + index + ".png", (t) => {
                 if (CreateRegionAttachmentByTexture(anim.skeleton, "G_lash", "G_lash0", t) != null) {
+                    anim.skeleton.SetAttachment("G_lash", "G_lash0");
                     dicInitFinish["G_EyeLash"] = true;
                 }
             }));
@@ -392,6 +392,7 @@ public class MapGirlsController : BaseLoad {
         else {
             StartCoroutine(LoadTexture(NEyeLashBasePath + index + ".png", (t) => {
                 if (CreateRegionAttachmentByTexture(anim.skeleton, "N_lash", "N_lash0", t) != null) {
+                    anim.skeleton.SetAttachment("N_lash", "N_lash0");
                     dicInitFinish["N_EyeLash"] = true;
                 }
             }));

@@ -208,11 +208,11 @@ public class ShowRoleController : BaseLoad
         if (role == Role.Gabbi)
         {
             StartCoroutine(LoadTexture(GEyeLashBasePath + index+".png", (t) => {
-                // Eyelash sets no attachment here, so the slot keeps whichever attachment is
-                // already active. Index -1 is not special here either, so it loads a file ending
-                // in _-1.png.
+                // The replaced attachment is set on the slot again so it shows. Index -1 is not
+                // special here, so it loads a file ending in _-1.png.
                 if(CreateRegionAttachmentByTexture(anim.skeleton, "yanjiemao_2", "G_lash_-1", t) != null)
                 {
+                    anim.skeleton.SetAttachment("yanjiemao_2", "G_lash_-1");
                     dicInitFinish["EyeLash"] = true;
                 }
             }));
@@ -222,6 +222,7 @@ public class ShowRoleController : BaseLoad
             StartCoroutine(LoadTexture(NEyeLashBasePath + index+".png", (t) => {
                 if (CreateRegionAttachmentByTexture(anim.skeleton, "yanjiemao", "N_lash_0", t) != null)
                 {
+                    anim.skeleton.SetAttachment("yanjiemao", "N_lash_0");
                     dicInitFinish["EyeLash"] = true;
                 }
             }));

@@ -76,17 +76,24 @@ public abstract class GameTest : IDisposable
     /// </summary>
     protected static string Shown(Skeleton skeleton, string slot)
     {
+        return SlotAttachment(skeleton, slot)?.Name;
+    }
+
+    static Attachment SlotAttachment(Skeleton skeleton, string slot)
+    {
         const BindingFlags F = BindingFlags.Instance | BindingFlags.NonPublic;
         object s = ((IList)typeof(Skeleton).GetField("slots", F).GetValue(skeleton))[skeleton.FindSlotIndex(slot)];
-        return ((Attachment)s.GetType().GetField("Attachment", F).GetValue(s))?.Name;
+        return (Attachment)s.GetType().GetField("Attachment", F).GetValue(s);
     }
 
     /// <summary>
-    /// The texture file a region attachment draws (null: the skeleton's own art).
+    /// The texture file a slot draws now (null: the skeleton's own art); the slot must show the
+    /// named attachment.
     /// </summary>
     protected static string TextureOf(Skeleton skeleton, string slot, string attachment)
     {
-        RegionAttachment a = (RegionAttachment)skeleton.GetAttachment(slot, attachment);
+        RegionAttachment a = (RegionAttachment)SlotAttachment(skeleton, slot);
+        Assert.Equal(attachment, a?.Name);
         return a.RendererObject == null ? null : ((AtlasRegion)a.RendererObject).page.name;
     }
 

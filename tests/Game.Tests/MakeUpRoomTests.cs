@@ -102,7 +102,7 @@ public class MakeUpRoomTests : GameTest
         Buy();
         foreach (string[] c in new[] {
             new[] { "tabBrow", "browIcons", "N_eyebrow", "N_eyebrow0", "N_eyebrow_1" },
-            new[] { "tabLip", "lipIcons", "N_mouth", "N_mouth_3", "N_mouth_1_3" },
+            new[] { "tabLip", "lipIcons", "N_mouth", "N_mouth_0", "N_mouth_1_0" },
             new[] { "tabShadow", "shadowIcons", "N_eyeshadow", "N_eyeshadow5", "N_eyeshadow_1" },
             new[] { "tabLash", "lashIcons", "N_lash", "N_lash0", "N_lash_1" } })
         {
@@ -135,7 +135,7 @@ public class MakeUpRoomTests : GameTest
         Start();
         OpenPaint("N");
         Tap("PaintingTools_N(Clone)/i1");
-        Assert.Null(Tex("roleN", "N_make_up", "N_makeup_2"));
+        Assert.Null(Shown(Get<MapGirlsController>("roleN").AniController.skeleton, "N_make_up"));
         Buy(AppConfigs.Iapid_Full);
         Tap("PaintingTools_N(Clone)/i1");
         Assert.Equal("N_makeup_1", Tex("roleN", "N_make_up", "N_makeup_2"));
