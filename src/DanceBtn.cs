@@ -24,6 +24,7 @@ public class DanceBtn:MonoBehaviour
     }
 
     bool m_indicated = false;
+    Coroutine m_randomAction;
 
     void Start()
     {
@@ -66,9 +67,10 @@ public class DanceBtn:MonoBehaviour
 
         m_trainingEnable = true;
 
-        // Calling this again while a loop is still running starts a second loop, and icons then
-        // spawn twice as often.
-        StartCoroutine(randomAction());
+        // A loop still running from an earlier call is stopped first, so only one loop spawns
+        // icons.
+        if (m_randomAction != null) StopCoroutine(m_randomAction);
+        m_randomAction = StartCoroutine(randomAction());
     }
 
     public void HideDanceBtn()

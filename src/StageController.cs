@@ -83,6 +83,7 @@ public class StageController : UIController
 
     private string guid;
     private Coroutine m_Coroutine;
+    private Coroutine m_NDance, m_GDance;
 
     private ParticleSystem bgToolTrail;
     private ParticleSystem magicTrail;
@@ -663,13 +664,16 @@ public class StageController : UIController
         AudioManager.Instance.PlaySoundEffect(effect[Random.Range(0, effect.Length)]);
 
         // Only the first successful tap after a miss restarts the two dance loops; a miss sets
-        // isDance to false so both loops end after their current move and a later hit starts them
-        // again. This guard keeps extra taps from stacking duplicate coroutines.
+        // isDance to false so both loops end after their current move, and loops still waiting on
+        // that move are stopped when a later hit starts new ones. This guard keeps extra taps from
+        // stacking duplicate coroutines.
         if (!isDance)
         {
             isDance = true;
-            StartCoroutine(NDance());
-            StartCoroutine(GDance());
+            if (m_NDance != null) StopCoroutine(m_NDance);
+            if (m_GDance != null) StopCoroutine(m_GDance);
+            m_NDance = StartCoroutine(NDance());
+            m_GDance = StartCoroutine(GDance());
         }
     }
 
@@ -756,8 +760,9 @@ public class StageController : UIController
             ani_G.timeScale = 0;
             ani_Presenter.timeScale = 0;
             // Stops the ceremony coroutine when the talk ends or is skipped, so its later timed
-            // steps and the clapping loop never run after the level ends.
+            // steps never run after the level ends, and stops the clapping if it has started.
             StopAllCoroutines();
+            AudioManager.Instance.StopMusicByGUID(guid);
             delayLevelDone(0.5f);
         });
         ShowSkip(() =>
@@ -767,6 +772,7 @@ public class StageController : UIController
             ani_G.timeScale = 0;
             ani_Presenter.timeScale = 0;
             StopAllCoroutines();
+            AudioManager.Instance.StopMusicByGUID(guid);
             delayLevelDone(0.5f);
         });
 
@@ -792,8 +798,9 @@ public class StageController : UIController
 
         yield return new WaitForSeconds(12f);
 
-        // The clapping loops for 3 seconds and is then stopped by its GUID.
-        string guid = AudioManager.Instance.PlayMusic("Lv4/audienceclapping", 1, true);
+        // The clapping loops for 3 seconds and is then stopped by its GUID, kept so the end of the
+        // talk can stop it too.
+        guid = AudioManager.Instance.PlayMusic("Lv4/audienceclapping", 1, true);
         yield return new WaitForSeconds(3f);
         AudioManager.Instance.StopMusicByGUID(guid);
     }

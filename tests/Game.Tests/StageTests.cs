@@ -233,6 +233,26 @@ public class StageTests : GameTest
         Assert.Equal(0.1f, Get<Image>("DanceProgressBar(Clone)/Bar").fillAmount, 3);
     }
 
+    // A dance move lasts 5 s; the loop left from before the miss must not pick the next one.
+    [Fact]
+    public void AHitSoonAfterAMissStartsOneDanceLoop()
+    {
+        ToDance();
+        Hit();
+        Transform icon = Find("DanceBtn/Icon").transform;
+        Assert.True(Host.RunUntil(() => icon.localScale.x == 1f, 4f));
+        Host.Click(icon.gameObject);
+        Hit();
+        TrackEntry move = Get<SkeletonAnimation>("Stage/N").state.GetCurrent(0);
+        Host.Run(1.2f);
+        Assert.Same(move, Get<SkeletonAnimation>("Stage/N").state.GetCurrent(0));
+    }
+
+    static bool Clapping()
+    {
+        return System.Array.Exists(AudioManager.Instance.GetComponents<AudioSource>(), a => a.isPlaying && a.clip?.name == "audienceclapping");
+    }
+
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
@@ -247,10 +267,11 @@ public class StageTests : GameTest
         Assert.StartsWith("The winner", Get<Text>("Right/Text").text);
         Assert.Equal("lingjiang", Anim("Presenter"));
         if (skip) Host.PointerDown(Find("Btns/Skip"), Vector2.zero);
-        Host.Run(skip ? 1f : 25f);
+        else Assert.True(Host.RunUntil(Clapping, 25f));
+        Assert.True(Host.RunUntil(() => GameData.Instance.ToCompleteId == 4, skip ? 1f : 4f));
+        Assert.False(Clapping()); // the clapping ends with the talk
         Assert.Equal(0, GameData.Instance.DressUpIndex);
         Assert.Equal(-1, GameData.Instance.GEyeBrowIndex);
-        Assert.Equal(4, GameData.Instance.ToCompleteId);
         Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "MapPage", 10f));
     }
 }
