@@ -299,6 +299,7 @@ public class ClipView : PopView {
 
         // Kills any running slide on this bar so rapid button presses do not stack tweens.
         bar.DOKill();
+        scrollBar.inertia = false;
         bar.DOAnchorPosX(0, 1).SetDelay(0.1f).SetEase(Ease.OutBack).OnComplete(() => { scrollBar.inertia = true; });
     }
 

@@ -19,6 +19,7 @@ public class TrainingRoomRoleChangeBtn : MonoBehaviour
     private          RectTransform m_rectTrans;
 
     private bool m_showTip;
+    private int m_tipRound;
     private bool m_isN = true;
 
     public event System.Action<bool>  ChangeState;
@@ -124,20 +125,23 @@ public class TrainingRoomRoleChangeBtn : MonoBehaviour
         m_rectTrans.DOAnchorPosX(150, 0.5f, false).SetDelay(delay).SetEase(Ease.InBack);
     }
 
+    /// <summary>
+    /// A hint loop still running from an earlier call ends after its current cycle.
+    /// </summary>
     public void ShowBtnTip()
     {
         m_showTip = true;
 
-        StartCoroutine(DoBtnTip());
+        StartCoroutine(DoBtnTip(++m_tipRound));
     }
 
-    private IEnumerator DoBtnTip()
+    private IEnumerator DoBtnTip(int round)
     {
         // The wiggling button is chosen once, when the hint starts, and stays the same for the
         // whole loop.
         var tipTrans = m_isN ? btn_G.transform : btn_N.transform;
 
-        while (m_showTip)
+        while (m_showTip && round == m_tipRound)
         {
             yield return tipTrans.DOLocalRotate(Vector3.forward * 20, 0.15f).SetEase(Ease.OutQuad).WaitForCompletion();
 

@@ -116,9 +116,11 @@ public class MakeUpRoomTests : GameTest
     [Fact]
     public void ResetPutsBackTheSavedMakeUp()
     {
-        GameData.Instance.NEyeBrowIndex = 0;
+        GameData.Instance.NEyeBrowIndex = GameData.Instance.NEyeLashIndex = 0;
+        GameData.Instance.NEyeShadowIndex = 1;
         Start();
         Assert.Equal("N_eyebrow_0", Tex("roleN", "N_eyebrow", "N_eyebrow0"));
+        Assert.Equal("N_eyeshadow_1", Tex("roleN", "N_eyeshadow", "N_eyeshadow5"));
         OpenMakeUp("N");
         Tap("browIcons/i1");
         Host.Click(Go("btnGetFree"));
