@@ -53,6 +53,11 @@ public class PopView : BaseLoad
         }
         m_isShow = true;
 
+        if (content == null)
+        {
+            content = transform;
+        }
+
         Vector3 start = startPos;
 
         start.z = content.position.z;
@@ -79,12 +84,6 @@ public class PopView : BaseLoad
 
     void onShow(Vector3 startPos, Vector3 endPosition)
     {
-        if (content == null)
-        {
-            content = transform;
-        }
-
-
         if (OnShow != null)
         {
             OnShow();

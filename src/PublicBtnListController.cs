@@ -24,8 +24,8 @@ public class PublicBtnListController : MonoBehaviour {
     public event Action OnSkip;
 
     /// <summary>
-    /// Created in Start and rebuilt by InitCheckList. SetCheckIcon and UpdateCheckList assume Start
-    /// has already run.
+    /// Created in Start, unless InitCheckList built it first, and rebuilt by InitCheckList.
+    /// SetCheckIcon and UpdateCheckList assume one of them has run.
     /// </summary>
     Dictionary<string,CheckListView.CheckItemData> dicChecklist;
     void Start () {
@@ -41,7 +41,10 @@ public class PublicBtnListController : MonoBehaviour {
                 clickCheckList();
             };
         }
-        dicChecklist = new Dictionary<string, CheckListView.CheckItemData>();
+        // A checklist that InitCheckList filled before this Start is kept.
+        if(dicChecklist == null){
+            dicChecklist = new Dictionary<string, CheckListView.CheckItemData>();
+        }
 
         if(btnSkip != null){
             EventTriggerListener.Get(btnSkip).OnDown += (go, eventData) => {
@@ -189,13 +192,19 @@ public class PublicBtnListController : MonoBehaviour {
     /// <param name="onClick"></param>
     public void ShowNextTipBtn(Action onClick){
         AudioManager.Instance.PlaySoundEffect("UI/shiny");
-        EventTriggerListener.Get(btnNextTip).OnDown += delegate(GameObject go, UnityEngine.EventSystems.PointerEventData eventData) {
+        // The listener that an earlier click disabled takes taps again; each handler removes
+        // itself on its click, so only this call's handler runs.
+        EventTriggerListener.Get(btnNextTip).enabled = true;
+        EventTriggerListener.VoidDelegate onDown = null;
+        onDown = delegate(GameObject go, UnityEngine.EventSystems.PointerEventData eventData) {
             EventTriggerListener.Get(btnNextTip).enabled = false;
+            EventTriggerListener.Get(btnNextTip).OnDown -= onDown;
             btnNextTip.transform.DOKill(false);
             btnNextTip.transform.DOScale(Vector3.zero,0.35f);
             if(onClick != null)onClick();
             onClick = null;
         };
+        EventTriggerListener.Get(btnNextTip).OnDown += onDown;
         btnNextTip.transform.DOScale(Vector3.one,0.5f).OnComplete(()=>{
             // Pulses between 1 and 1.2 scale until the click handler kills it.
             btnNextTip.transform.DOScale(Vector3.one*1.2f,0.5f).SetEase(Ease.Linear).SetLoops(-1,LoopType.Yoyo);

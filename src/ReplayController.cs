@@ -10,6 +10,8 @@ public class ReplayController : MonoBehaviour {
 
     public event Action OnClickReplay;
 
+    Sequence sequence;
+
     void Start(){
        EventTriggerListener.Get(gameObject).OnDown += delegate(GameObject go, UnityEngine.EventSystems.PointerEventData eventData) 
         {
@@ -29,6 +31,8 @@ public class ReplayController : MonoBehaviour {
     }
 
     public void showReplayBtn(){
+        // The pulse of an earlier show is killed, so pulses never stack.
+        sequence.Kill();
         gameObject.SetActive(true);
         Vector3 pos = transform.position;
         // Starts at the screen's bottom edge and slides up to local y 0. After that it pulses
@@ -37,7 +41,7 @@ public class ReplayController : MonoBehaviour {
         transform.position = pos;
         
         transform.DOLocalMoveY(0,0.5f).OnComplete(()=>{
-            Sequence sequence = DOTween.Sequence();
+            sequence = DOTween.Sequence();
             var tween1 = transform.DOScale(Vector3.one * 1.1f,0.3f);
             var tween2 = transform.DOScale(Vector3.one,0.3f);
             sequence.Append(tween1);

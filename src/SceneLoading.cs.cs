@@ -192,10 +192,9 @@ public class SceneLoading : BaseLoad
 
 	public void doRemoveLoading()
 	{
-		if (isShowAd && !PluginManager.Instance.IsAdRemovedByIAP)
+		if (!PluginManager.Instance.IsAdRemovedByIAP)
 		{
-			// Matches the subscription made in Start. When isShowAd is false, a handler subscribed
-			// in Start is never unsubscribed here.
+			// Matches the subscription made in Start, whether or not this overlay offered an ad.
 			PluginManager.Instance.OnAdsWillRemoveHandler -= OnInterstitialRewardAction;
 		}
 		Texture t = aniMat.mainTexture;

@@ -86,6 +86,42 @@ public class ComponentTests : GameTest
         Assert.Equal("C", shown());
     }
 
+    // Filled before its Start, the checklist still knows the tool; each show of the next-tip button takes a tap.
+    [Fact]
+    public void SharedButtonsKeepAnEarlyChecklistAndTakeATapAfterEachNextTipShow()
+    {
+        PublicBtnListController btns = Add<PublicBtnListController>("Btns");
+        btns.btnShop = new GameObject("shop");
+        btns.btnHome = new GameObject("home");
+        btns.btnCheck = new GameObject("check");
+        btns.btnNextTip = new GameObject("next");
+        BaseTool tool = Add<BaseTool>("cloth");
+        tool.toolName = "cloth";
+        tool.tool_default_Image = tool.gameObject.AddComponent<Image>();
+        btns.InitCheckList(new System.Collections.Generic.List<BaseTool[]> { new[] { tool } });
+        Host.Step();
+        btns.UpdateCheckList("cloth", true);
+        Host.Run(0.5f);
+        Assert.NotEqual(0f, btns.btnCheck.transform.localEulerAngles.z);
+
+        var taps = new System.Collections.Generic.List<string>();
+        btns.ShowNextTipBtn(() => taps.Add("first"));
+        Host.PointerDown(btns.btnNextTip, Vector2.zero);
+        btns.ShowNextTipBtn(() => taps.Add("second"));
+        Host.PointerDown(btns.btnNextTip, Vector2.zero);
+        Assert.Equal(new[] { "first", "second" }, taps);
+    }
+
+    [Fact]
+    public void PopViewWithoutContentShowsItsOwnTransform()
+    {
+        PopView view = Add<PopView>("View");
+        view.show(new Vector3(100, 100, 0));
+        Assert.Equal(Vector3.zero, view.transform.localScale);
+        Host.Run(0.6f);
+        Assert.Equal(Vector3.one, view.transform.localScale);
+    }
+
     [Fact]
     public void ProgressorTweensToTheClampedPercentAndResetsAtOnce()
     {
@@ -142,6 +178,11 @@ public class ComponentTests : GameTest
         Assert.True(replay.transform.localScale.x > 1f);
         Host.Click(replay.gameObject);
         Assert.Equal(2, clicks);
+
+        replay.showReplayBtn();
+        float scale = replay.transform.localScale.x;
+        Host.Run(0.4f);
+        Assert.Equal(scale, replay.transform.localScale.x); // the earlier show's pulse is gone
     }
 
     [Fact]
