@@ -299,6 +299,7 @@ public class LockerRoomController : UIController
             toolsPlate_G.HideTools(0);
             yield return new WaitForSeconds(roleController_G.tweenTimeDisappear);
 
+            this.isN = roleChangeBtn.isN;
             roleController_N.show();
             toolsPlate.PopTools();
             yield return new WaitForSeconds(roleController_N.tweenTime);
@@ -310,15 +311,12 @@ public class LockerRoomController : UIController
             toolsPlate.HideTools(0);
             yield return new WaitForSeconds(roleController_N.tweenTimeDisappear);
 
+            this.isN = roleChangeBtn.isN;
             roleController_G.show();
             toolsPlate_G.PopTools();
             yield return new WaitForSeconds(roleController_G.tweenTime);
             roleChangeBtn.LockBtn(false);
         }
-
-        // Read from the button after the tweens, so during the switch the handlers still act on
-        // the previous role.
-        this.isN = roleChangeBtn.isN;
     }
 
     /// <summary>

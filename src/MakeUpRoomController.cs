@@ -204,6 +204,7 @@ public class MakeUpRoomController : UIController {
 			roleController_G.disAppear();
 			toolsPlate_G.HideTools(0f);
 			yield return new WaitForSeconds(roleController_G.tweenTimeDisappear);
+			this.isN = roleChangeBtn.isN;
 			roleController_N.show();
 			toolsPlate.PopTools();
 			yield return new WaitForSeconds(roleController_N.tweenTime);
@@ -215,14 +216,12 @@ public class MakeUpRoomController : UIController {
 			roleController_N.disAppear();
 			toolsPlate.HideTools(0f);
 			yield return new WaitForSeconds(roleController_N.tweenTimeDisappear);
+			this.isN = roleChangeBtn.isN;
 			roleController_G.show();
 			toolsPlate_G.PopTools();
 			yield return new WaitForSeconds(roleController_G.tweenTime);
 			roleChangeBtn.LockBtn(false);
 		}
-		// The field is set only after the tweens, so tool callbacks fired during a switch still
-		// act on the character that was shown before.
-		this.isN = roleChangeBtn.isN;
 	}
 
 	/// <summary>
