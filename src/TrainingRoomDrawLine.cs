@@ -49,8 +49,7 @@ public class TrainingRoomDrawLine : MonoBehaviour, IBeginDragHandler, IEndDragHa
             }
         }
 
-        // Start and Show both start ShowNextTip. If Show activates an inactive object, Start runs
-        // too, so the first group's intro can play twice.
+        // Show relies on this when it activates an inactive object, so the intro plays once.
         StartCoroutine(ShowNextTip());
     }
 
@@ -61,7 +60,10 @@ public class TrainingRoomDrawLine : MonoBehaviour, IBeginDragHandler, IEndDragHa
         {
             gameObject.SetActive(true);
         }
-        StartCoroutine(ShowNextTip());
+        else
+        {
+            StartCoroutine(ShowNextTip());
+        }
     }
 
     /// <summary>
