@@ -292,14 +292,15 @@ public class MapUIController : UIController {
     }
 
     /// <summary>
-    /// This adds OnClickLevel on every call without removing it first, so callers must remove
-    /// existing handlers or accept duplicates.
+    /// This removes OnClickLevel once before adding it, so after initLevels each stage still has
+    /// one handler.
     /// </summary>
     private void showDefaultLevels()
     {
         foreach (LevelInfo levelInfo in m_levelInfos)
         {
             EventTriggerListener levelTrigger = EventTriggerListener.Get(levelInfo.gameObject);
+            levelTrigger.OnDown -= OnClickLevel;
             levelTrigger.OnDown += OnClickLevel;
             levelTrigger.showEffect = false;
 
