@@ -118,7 +118,7 @@ public class AppearancesController : UIController
     public override void levelDone()
     {
         // Resets the shared dress-up and makeup selections to -1 before the base level-done runs.
-        GameData.Instance.DressUpIndex = 0;
+        GameData.Instance.DressUpIndex = (int)MapGirlsController.ClothType.Daily;
         GameData.Instance.NLipIndex = (-1);
         GameData.Instance.GLipIndex = (-1);
         GameData.Instance.NEyeLashIndex = (-1);

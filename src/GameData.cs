@@ -116,7 +116,7 @@ public class GameData
             saveInt(KEY_LEVEL + (i + 1), 0);
         }
 
-        DressUpIndex = 0;
+        DressUpIndex = (int)MapGirlsController.ClothType.Daily;
         NLipIndex = -1;
         GLipIndex = -1;
         NEyeLashIndex = -1;

@@ -147,7 +147,7 @@ public class HomeUIController : UIController {
         ConfirmPopUpController.CreateAlert().Show("Are you sure you want to reset the game?", (reset) => {
             if (reset) {
                 // Resets levels 1 through 5 to 0, then the highest available id to 0.
-                for (int i = 1; i < 6; i++) {
+                for (int i = 1; i <= GameData.Instance.MaxLevelNum; i++) {
                     GameData.Instance.completeLevel(i, 0);
                 }
                 GameData.Instance.setMaxAvailableId(0);

@@ -392,7 +392,7 @@ public class LockerRoomController : UIController
     /// </summary>
     public override void levelDone()
     {
-        GameData.Instance.DressUpIndex = 2;
+        GameData.Instance.DressUpIndex = (int)MapGirlsController.ClothType.Show;
 
         GameData.Instance.NLipIndex = -1;
         GameData.Instance.GLipIndex = -1;

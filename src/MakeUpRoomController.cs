@@ -272,7 +272,7 @@ public class MakeUpRoomController : UIController {
 	{
 		GameData gameData = GameData.Instance;
 		// Every saved index stays -1 for any part the player never picked in this level.
-		gameData.DressUpIndex = 2;
+		gameData.DressUpIndex = (int)MapGirlsController.ClothType.Show;
 		gameData.NEyeBrowIndex = data_N.eyeBrowIndex;
 		gameData.NEyeLashIndex = data_N.eyeLashIndex;
 		gameData.NEyeShadowIndex = data_N.eyeShadowIndex;

@@ -808,7 +808,7 @@ public class StageController : UIController
     public override void levelDone()
     {
         // Dress-up is reset to 0 and each makeup index to -1 before the level closes.
-        GameData.Instance.DressUpIndex = 0;
+        GameData.Instance.DressUpIndex = (int)MapGirlsController.ClothType.Daily;
         GameData.Instance.NLipIndex = -1;
         GameData.Instance.GLipIndex = -1;
         GameData.Instance.NEyeLashIndex = -1;

@@ -416,7 +416,7 @@ public class TrainingRoomController : UIController
     /// </summary>
     public override void levelDone() {
         // 进入1级关卡换装
-        GameData.Instance.DressUpIndex = 1;
+        GameData.Instance.DressUpIndex = (int)MapGirlsController.ClothType.Train;
 
         GameData.Instance.NLipIndex = -1;
         GameData.Instance.GLipIndex = -1;
