@@ -291,8 +291,7 @@ public class AppearancesController : UIController
         if (m_SoundTrigger % 3 == 0)
         {
             string[] audios = new string[] { "UI/cool", "UI/amazing", "UI/good_job" };
-            string audio = audios[Random.Range(0, audios.Length)];
-            AudioManager.Instance.PlaySoundEffect(audio);
+            AudioManager.Instance.PlaySoundEffect(audios[Random.Range(0, audios.Length)]);
         }
         m_SoundTrigger++;
     }
@@ -400,8 +399,7 @@ public class AppearancesController : UIController
         if (m_SoundTrigger % 3 == 0)
         {
             string[] audios = new string[] { "Lv1/fantastic", "Lv3/socute", "Lv3/wonderful" };
-            string audio = audios[Random.Range(0, audios.Length)];
-            AudioManager.Instance.PlaySoundEffect(audio);
+            AudioManager.Instance.PlaySoundEffect(audios[Random.Range(0, audios.Length)]);
         }
         m_SoundTrigger++;
     }

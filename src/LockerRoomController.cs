@@ -418,7 +418,7 @@ public class LockerRoomController : UIController
     private void OnSartoriusPastered(CollisionClickTool tool)
     {
         GameObject resGo = MyResoucesLoad.Load<GameObject>("PopView/SartoriusView_" + (isN ? "N" : "G"));
-        GameObject go = Instantiate(resGo) as GameObject;
+        GameObject go = Instantiate(resGo);
         go.transform.SetParent(uiCanvas, false);
         SartoriusView view = go.transform.GetComponent<SartoriusView>();
         // On success the sewing tool is swapped for the cloth tool and its checklist icon takes
@@ -504,7 +504,7 @@ public class LockerRoomController : UIController
     {
         tool.gameObject.SetActive(false);
         GameObject resGo = MyResoucesLoad.Load<GameObject>("PopView/AccessoriesView_" + (isN ? "N" : "G"));
-        GameObject go = Instantiate(resGo) as GameObject;
+        GameObject go = Instantiate(resGo);
         go.transform.SetParent(uiCanvas, false);
         FixView view = go.transform.GetComponent<FixView>();
         view.OnSuccess += () =>
@@ -592,7 +592,7 @@ public class LockerRoomController : UIController
     private void OnSprayMakePastered(CollisionClickTool tool)
     {
         GameObject resGo = MyResoucesLoad.Load<GameObject>("PopView/SprayMakeView_" + (isN ? "N" : "G"));
-        GameObject go = Instantiate(resGo) as GameObject;
+        GameObject go = Instantiate(resGo);
         go.transform.SetParent(uiCanvas, false);
         SprayMakeView view = go.transform.GetComponent<SprayMakeView>();
         view.OnSuccess += () =>

@@ -437,8 +437,7 @@ public class MakeUpRoomController : UIController {
                 "UI/perfect",
                 "UI/stunning"
             };
-            string clipPath = clips[UnityEngine.Random.Range(0,clips.Length)];
-            AudioManager.Instance.PlaySoundEffect(clipPath);
+            AudioManager.Instance.PlaySoundEffect(clips[UnityEngine.Random.Range(0,clips.Length)]);
         }
         m_SoundTrigger++;
 	}

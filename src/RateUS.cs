@@ -36,8 +36,7 @@ public class RateUS : SoundView
 
         if (callBack != null)
         {
-            RateUS controller = go.GetComponent<RateUS>();
-            controller.OnCloseCallBack += callBack;
+            go.GetComponent<RateUS>().OnCloseCallBack += callBack;
         }
     }
     protected override void Init()

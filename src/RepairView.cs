@@ -202,9 +202,9 @@ public class RepairView : PopView
 	
 	void ShowStepParticles (Vector3 pos)
 	{
-		GameObject m_step = Instantiate(MyResoucesLoad.Load<GameObject>("18stepfinish")) as GameObject;
-		m_step.transform.SetParent(content, false);
-		m_step.transform.position = pos;
+		GameObject step = Instantiate(MyResoucesLoad.Load<GameObject>("18stepfinish"));
+		step.transform.SetParent(content, false);
+		step.transform.position = pos;
 	}
 
 
@@ -213,7 +213,7 @@ public class RepairView : PopView
 		// OnSuccess fires only after the close animation ends, not at finish time.
 		OnCloseEnd += OnSuccess;
 
-		GameObject star = Instantiate(MyResoucesLoad.Load<GameObject>("1toolstar")) as GameObject;
+		GameObject star = Instantiate(MyResoucesLoad.Load<GameObject>("1toolstar"));
 		star.transform.SetParent(content, false);
 		star.transform.position = content.position;
 		

@@ -56,7 +56,7 @@ public class SecondTools : MonoBehaviour
     {
         Transform toolPrefab = MyResoucesLoad.Load<Transform>(url);
 
-        Transform newTool = (Transform)GameObject.Instantiate(toolPrefab);
+        Transform newTool = GameObject.Instantiate(toolPrefab);
 
         newTool.SetParent(transform, false);
 

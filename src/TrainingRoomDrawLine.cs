@@ -179,7 +179,7 @@ public class TrainingRoomDrawLine : MonoBehaviour, IBeginDragHandler, IEndDragHa
                 {
                     m_finger = FingerTips.Create(transform);
                 }
-                m_finger.showTips(pg.arrPointCol[0].transform.position, pg.arrPointCol[1].transform.transform.position);
+                m_finger.showTips(pg.arrPointCol[0].transform.position, pg.arrPointCol[1].transform.position);
             }
 
             InitCursor();
