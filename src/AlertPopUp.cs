@@ -43,11 +43,11 @@ public class AlertPopUp : SoundView {
         RectTransform prefab = MyResoucesLoad.Load<RectTransform>("AlertPopUp");
         if (prefab)
         {
-            RectTransform obj = GameObject.Instantiate<RectTransform>(prefab);
-            obj.SetParent(GameObject.Find("/Canvas").transform);
-            obj.localScale = Vector3.one;
-            obj.localPosition = Vector3.zero;
-            return obj.GetComponent<AlertPopUp>();
+            RectTransform popup = GameObject.Instantiate<RectTransform>(prefab);
+            popup.SetParent(GameObject.Find("/Canvas").transform);
+            popup.localScale = Vector3.one;
+            popup.localPosition = Vector3.zero;
+            return popup.GetComponent<AlertPopUp>();
         }
         else
             return null;

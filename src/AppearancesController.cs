@@ -150,7 +150,7 @@ public class AppearancesController : UIController
         // mid-animation.
         tool.transform.DOMove(col.transform.position + new Vector3(1, -1), 0.2f).OnComplete(() =>
         {
-            bool hitSoundPlayed = false;
+            bool playHitSound = false;
             // Four yoyo steps of 0.35s take 1.4s, and an even count ends back at the starting
             // rotation.
             tool.transform.DORotate(Vector3.back * 30, 0.35f).SetLoops(4, LoopType.Yoyo).SetEase(Ease.InQuad)
@@ -158,11 +158,11 @@ public class AppearancesController : UIController
             {
                 // The flag toggles on every step, so the hit sound plays only after steps 2 and 4,
                 // the returning half of each swing.
-                if (hitSoundPlayed)
+                if (playHitSound)
                 {
                     AudioManager.Instance.PlaySoundEffect("Lv5/hit");
                 }
-                hitSoundPlayed = !hitSoundPlayed;
+                playHitSound = !playHitSound;
             }).OnComplete(() =>
             {
                 tool.drag.BackPosition();

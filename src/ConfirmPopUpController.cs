@@ -102,11 +102,11 @@ public class ConfirmPopUpController : SoundView
         RectTransform prefab = MyResoucesLoad.Load<RectTransform>("ConfirmPopUp");
         if (prefab)
         {
-            RectTransform obj = GameObject.Instantiate<RectTransform>(prefab);
-            obj.SetParent(GameObject.Find("TopCanvas").transform,false);
-            obj.localScale = Vector3.one;
-            obj.localPosition = Vector2.zero;
-            return obj.GetComponent<ConfirmPopUpController>();
+            RectTransform popup = GameObject.Instantiate<RectTransform>(prefab);
+            popup.SetParent(GameObject.Find("TopCanvas").transform,false);
+            popup.localScale = Vector3.one;
+            popup.localPosition = Vector2.zero;
+            return popup.GetComponent<ConfirmPopUpController>();
         }
         else
             return null;

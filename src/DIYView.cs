@@ -396,19 +396,19 @@ public class DIYView: PopView
             var cols =Physics2D.OverlapPointAll(obj.transform.position,(1<<LayerMask.NameToLayer("Default")));
             if (!CheckStickHover(cols))
             {
-                var temp = obj.transform;
+                var sticker = obj.transform;
                 // The SpriteDrag component is destroyed first so the sticker cannot be grabbed
                 // while it shrinks.
                 GameObject.Destroy(obj);
-                temp.DOScale(Vector3.zero, 0.5f).SetEase(Ease.InBack).OnComplete(() =>
+                sticker.DOScale(Vector3.zero, 0.5f).SetEase(Ease.InBack).OnComplete(() =>
                 {
                     // curStick is cleared only if it still points at this sticker, so another
                     // selection is kept.
-                    if (curStick==temp)
+                    if (curStick==sticker)
                     {
                         curStick = null;
                     }
-                    GameObject.Destroy(temp.gameObject);
+                    GameObject.Destroy(sticker.gameObject);
                 });
             }
 

@@ -123,11 +123,11 @@ public class HomeUIController : UIController {
         // again.
         EventTriggerListener.Get(go).enabled = false;
         AudioManager.Instance.PlaySoundEffect("LvHome/theStarsFlash", 1, 0.1f);
-        GameObject show = GameObject.Instantiate(MyResoucesLoad.Load<GameObject>("5clickLevel"));
+        GameObject effect = GameObject.Instantiate(MyResoucesLoad.Load<GameObject>("5clickLevel"));
         // Parented without keeping world position, then moved onto the tapped button so the effect
         // starts there.
-        show.transform.SetParent(GameObject.Find("Level/CanvasUI").transform, false);
-        show.transform.position = go.transform.position;
+        effect.transform.SetParent(GameObject.Find("Level/CanvasUI").transform, false);
+        effect.transform.position = go.transform.position;
         MySceneManager.Instance.replaceScene("MapPage", true, false, 1.6f);
     }
 

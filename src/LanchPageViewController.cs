@@ -30,13 +30,13 @@ public class LanchPageViewController : MonoBehaviour {
     }
 
     IEnumerator LoadScene() {
-        bool m_NetworkIsOk = false;
+        bool networkIsOk = false;
         PluginManager.Instance.AddNetworkCheckCallBack((msg) => {
-            m_NetworkIsOk = true;
+            networkIsOk = true;
         });
         // Waits for at least one network-check callback, whatever its message, then a fixed 5 s
         // before music and the scene switch.
-        while (!m_NetworkIsOk)
+        while (!networkIsOk)
             yield return 0;
         yield return new WaitForSeconds(5f);
         if (bgMusic != null) {

@@ -224,9 +224,9 @@ public class LogoView : PopView
 
         // A finish effect is spawned on the UI canvas at the piece position; this needs an object
         // at "Level/CanvasUI".
-        GameObject prog = GameObject.Instantiate(MyResoucesLoad.Load<GameObject>("18stepfinish"));
-        prog.transform.SetParent(GameObject.Find("Level/CanvasUI").transform, false);
-        prog.transform.position = pos;
+        GameObject particle = GameObject.Instantiate(MyResoucesLoad.Load<GameObject>("18stepfinish"));
+        particle.transform.SetParent(GameObject.Find("Level/CanvasUI").transform, false);
+        particle.transform.position = pos;
 
     }
     public IEnumerator PlayPlaceItemSuccessAnim(FixPiece tool)

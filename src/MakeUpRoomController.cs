@@ -137,11 +137,11 @@ public class MakeUpRoomController : UIController {
 		if(toolsPlate_G!=null)
 		{
 			toolsPlate_G.OnPopTools+=OnShowTools;
-			BaseTool[] arr = toolsPlate_G.GetComponentsInChildren<BaseTool>();
-			AddTools(arr);
+			BaseTool[] tools = toolsPlate_G.GetComponentsInChildren<BaseTool>();
+			AddTools(tools);
 			// The total must count every tool on both plates, because the complete button shows
 			// only when the finished count equals this total.
-			toolsTotalCount+=arr.Length;
+			toolsTotalCount+=tools.Length;
 		}
 
 		roleChangeBtn.ChangeState += ChangeRole;
@@ -166,14 +166,14 @@ public class MakeUpRoomController : UIController {
 	/// </summary>
 	bool CheckFinish(BaseTool[] tools)
 	{
-		bool flag = true;
+		bool finished = true;
 		for (int i = 0; i < tools.Length; i++) {
 			if(!tools[i].toolFinished){
-				flag = false;
+				finished = false;
 				break;
 			}
 		}
-		return flag;
+		return finished;
 	}
 
 	IEnumerator ShowBtnTip()

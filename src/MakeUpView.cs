@@ -120,12 +120,12 @@ public class MakeUpView : PopView {
 
 	void InitToolBar(RectTransform toolsRect,Action<CollisionClickTool> onPastered)
 	{
-		CollisionClickTool[] arr = toolsRect.GetComponentsInChildren<CollisionClickTool>();
+		CollisionClickTool[] tools = toolsRect.GetComponentsInChildren<CollisionClickTool>();
 		// GetComponentsInChildren gives an empty array rather than null, so the loop simply does
 		// nothing when a bar has no tools.
-		if(arr == null)
+		if(tools == null)
 			return;
-		foreach(CollisionClickTool tool in arr){
+		foreach(CollisionClickTool tool in tools){
 			tool.OnPastered += onPastered;
 			tool.lockTool(MiniShopController.ShopType.Tools,new Vector2(30,-15),0.75f);
 		}    
@@ -276,7 +276,7 @@ public class MakeUpView : PopView {
         // random.
         if (m_ClickSound % 3 == 0)
         {
-            string[] leftClips = new string[]{
+            string[] voices = new string[]{
             "UI/great",
             "UI/cool",
             "UI/lovely",
@@ -287,7 +287,7 @@ public class MakeUpView : PopView {
             "Lv3/wow",
             "Lv3/socute"
         };
-            AudioManager.Instance.PlaySoundEffect(leftClips[UnityEngine.Random.Range(0, leftClips.Length)]);
+            AudioManager.Instance.PlaySoundEffect(voices[UnityEngine.Random.Range(0, voices.Length)]);
         }
         m_ClickSound++;
     }

@@ -40,7 +40,7 @@ public class Native2dAnchorOffset : MonoBehaviour
 	public void SetPosition ()
 	{
 		// The screen helpers return their own z, so the depth is saved first and restored below.
-		float depthInE = transform.position.z;
+		float depth = transform.position.z;
 		switch (position) {
 		case Position.CENTER:
 			transform.position = Native2dScreenUtil.GetScreenCenter ();
@@ -80,7 +80,7 @@ public class Native2dAnchorOffset : MonoBehaviour
 		}
 
 		transform.position = new Vector3 (transform.position.x + offset.x*scale,
-		                                  transform.position.y + offset.y*scale, depthInE);
+		                                  transform.position.y + offset.y*scale, depth);
 
 	}
 }

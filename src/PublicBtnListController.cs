@@ -73,14 +73,14 @@ public class PublicBtnListController : MonoBehaviour {
             dicChecklist.Clear();
         }
 
-        foreach (var item in toolsList) {
-            for (int i = 0; i < item.Length; ++i) {
+        foreach (var tools in toolsList) {
+            for (int i = 0; i < tools.Length; ++i) {
                 var _itemData = new CheckListView.CheckItemData();
-                _itemData.sprite = item[i].tool_default_Image.sprite;
+                _itemData.sprite = tools[i].tool_default_Image.sprite;
                 _itemData.isDone = false;
                 // Dictionary.Add throws on a duplicate toolName, so tool names must be unique
                 // across all the arrays.
-                dicChecklist.Add(item[i].toolName, _itemData);
+                dicChecklist.Add(tools[i].toolName, _itemData);
             }
         }
     }

@@ -92,11 +92,11 @@ public class SartoriusView : PopView {
 						cloth.parent.GetComponent<Canvas>().sortingOrder = 3;
 
 						cloth.parent.DOLocalMove(Vector3.zero,1).OnComplete(()=>{
-							GameObject p = GameObject.Instantiate(MyResoucesLoad.Load<GameObject>("1toolstar"));
-							p.GetComponent<ParticleSystemRenderer>().sortingLayerName= "UI";
-							p.GetComponent<ParticleSystemRenderer>().sortingOrder = 4;
-							p.transform.SetParent(cloth.transform, false);
-							p.transform.position = cloth.transform.position;
+							GameObject star = GameObject.Instantiate(MyResoucesLoad.Load<GameObject>("1toolstar"));
+							star.GetComponent<ParticleSystemRenderer>().sortingLayerName= "UI";
+							star.GetComponent<ParticleSystemRenderer>().sortingOrder = 4;
+							star.transform.SetParent(cloth.transform, false);
+							star.transform.position = cloth.transform.position;
 
 
                             // OnSuccess is raised only through the close event, so it fires after

@@ -221,9 +221,9 @@ public class SprayMakeView : PopView {
 		yield return solutionPariticle.transform.DOPath (path.ToArray (),2,PathType.Linear).WaitForCompletion();
 		solutionPariticle.Stop ();
 
-		GameObject _particle = GameObject.Instantiate (MyResoucesLoad.Load<GameObject> ("1toolstar"));
-		_particle.transform.SetParent (content, false);
-		_particle.transform.position = sprayBottle.transform.position;
+		GameObject star = GameObject.Instantiate (MyResoucesLoad.Load<GameObject> ("1toolstar"));
+		star.transform.SetParent (content, false);
+		star.transform.position = sprayBottle.transform.position;
 
 		yield return sprayBottleSolutions.DOFade (1, 0.5f).WaitForCompletion ();
 

@@ -98,14 +98,14 @@ public class StepCollect : MonoBehaviour
             }
         }
 
-        var _next = steps[m_stepIndex];
+        var _prev = steps[m_stepIndex];
 
         if (m_active)
         {
             m_active.SetActive(false);
         }
-        _next.SetActive(true);
-        m_active = _next;
+        _prev.SetActive(true);
+        m_active = _prev;
     }
 
     /// <summary>

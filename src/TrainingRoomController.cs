@@ -98,11 +98,11 @@ public class TrainingRoomController : UIController
 
         if (toolsPlate_G != null) {
             toolsPlate_G.OnPopTools += OnShowTools;
-            var tmpToolsArr = toolsPlate_G.GetComponentsInChildren<BaseTool>();
-            AddTools(tmpToolsArr);
+            var tools = toolsPlate_G.GetComponentsInChildren<BaseTool>();
+            AddTools(tools);
             // The total must include the G tools, or onToolDone would reach the total after the N
             // set alone.
-            toolsTotalCount += tmpToolsArr.Length;
+            toolsTotalCount += tools.Length;
         }
         roleChangeBtn.ChangeState += ChangeRole;
     }
@@ -111,14 +111,14 @@ public class TrainingRoomController : UIController
     /// Returns true for an empty array, so an empty set counts as finished.
     /// </summary>
     bool CheckFinish(BaseTool[] tools) {
-        bool flag = true;
+        bool finished = true;
         for (int i = 0; i < tools.Length; i++) {
             if (!tools [i].toolFinished) {
-                flag = false;
+                finished = false;
                 break;
             }
         }
-        return flag;
+        return finished;
     }
 
     /// <summary>
@@ -304,17 +304,17 @@ public class TrainingRoomController : UIController
     /// </summary>
     protected override void onToolDone(BaseTool tool)
     {
-        bool flag = false;
+        bool isTool = false;
         foreach (var toolArr in toolsList) {
             for (int i = 0; i < toolArr.Length; i++) {
                 if (toolArr [i] == tool) {
-                    flag = true;
+                    isTool = true;
                     break;
                 }
             }
         }
 
-        if (flag == false) {
+        if (isTool == false) {
             return;
         }
         var toolName = tool.toolName;

@@ -296,9 +296,9 @@ public class TrainingRoomDrawLine : MonoBehaviour, IBeginDragHandler, IEndDragHa
     }
     public void OnDrag(PointerEventData eventData)
     {
-        Vector3 localPos = Vector3.zero;
-        RectTransformUtility.ScreenPointToWorldPointInRectangle(cursor, eventData.position, Camera.main, out localPos);
-        cursor.transform.position = localPos;
+        Vector3 worldPos = Vector3.zero;
+        RectTransformUtility.ScreenPointToWorldPointInRectangle(cursor, eventData.position, Camera.main, out worldPos);
+        cursor.transform.position = worldPos;
         // Only colliders on the UI layer within a depth of -100 to 100 under the cursor are hit.
         // FilteringCol then keeps the current group's points.
         Collider2D[] cols = Physics2D.OverlapPointAll(cursor.position, LayerMask.GetMask("UI"), -100, 100);

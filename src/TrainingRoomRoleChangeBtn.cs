@@ -99,10 +99,10 @@ public class TrainingRoomRoleChangeBtn : MonoBehaviour
     /// <summary>
     /// Disables the listeners rather than raycasts, so a lock from LockBtn survives Show and Hide.
     /// </summary>
-    public void SetBlock(bool isShow)
+    public void SetBlock(bool block)
     {
-        EventTriggerListener.Get(btn_N.gameObject).enabled = !isShow;
-        EventTriggerListener.Get(btn_G.gameObject).enabled = !isShow;
+        EventTriggerListener.Get(btn_N.gameObject).enabled = !block;
+        EventTriggerListener.Get(btn_G.gameObject).enabled = !block;
     }
 
     public void Show(float delay = 0)
