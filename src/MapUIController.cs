@@ -191,8 +191,7 @@ public class MapUIController : UIController {
 
     protected override void quitPage()
     {
-        ConfirmPopUpController confirmPopUpController = ConfirmPopUpController.CreateAlert();
-        confirmPopUpController.Show("Are you sure you want to return to the home page?", delegate (bool result)
+        ConfirmPopUpController.CreateAlert().Show("Are you sure you want to return to the home page?", delegate (bool result)
         {
             if (result)
             {
@@ -712,8 +711,7 @@ public class MapUIController : UIController {
             GameData.Instance.CurrentLevelId = levelId;
 
             // Stage ids are 1-based, while LevelScenes is indexed from 0.
-            string sceneName = MySceneManager.LevelScenes[levelId-1];
-            MySceneManager.Instance.replaceScene(sceneName, true, false);
+            MySceneManager.Instance.replaceScene(MySceneManager.LevelScenes[levelId-1], true, false);
         }
     }
 

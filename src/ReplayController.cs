@@ -42,10 +42,8 @@ public class ReplayController : MonoBehaviour {
         
         transform.DOLocalMoveY(0,0.5f).OnComplete(()=>{
             sequence = DOTween.Sequence();
-            var tween1 = transform.DOScale(Vector3.one * 1.1f,0.3f);
-            var tween2 = transform.DOScale(Vector3.one,0.3f);
-            sequence.Append(tween1);
-            sequence.Append(tween2);
+            sequence.Append(transform.DOScale(Vector3.one * 1.1f,0.3f));
+            sequence.Append(transform.DOScale(Vector3.one,0.3f));
             sequence.SetLoops(-1); 
         });
     }

@@ -388,8 +388,7 @@ public class StageController : UIController
         if (m_SoundTrigger % 3 == 0)
         {
             string[] effect = new string[] { "UI/amazing", "UI/perfect", "UI/stunning" };
-            int index = Random.Range(0, effect.Length);
-            AudioManager.Instance.PlaySoundEffect(effect[index]);
+            AudioManager.Instance.PlaySoundEffect(effect[Random.Range(0, effect.Length)]);
         }
         m_SoundTrigger++;
     }
@@ -519,8 +518,7 @@ public class StageController : UIController
         if (m_SoundTrigger % 3 == 0)
         {
             string[] effect = new string[] { "UI/amazing", "UI/perfect", "UI/stunning" };
-            int index = Random.Range(0, effect.Length);
-            AudioManager.Instance.PlaySoundEffect(effect[index]);
+            AudioManager.Instance.PlaySoundEffect(effect[Random.Range(0, effect.Length)]);
         }
         m_SoundTrigger++;
     }

@@ -177,8 +177,7 @@ public class UIController : BaseLoad
     /// </summary>
     protected virtual void quitPage()
     {
-        ConfirmPopUpController confirmPopUpController = ConfirmPopUpController.CreateAlert();
-        confirmPopUpController.Show("Are you sure you want to return to the map?", delegate (bool result)
+        ConfirmPopUpController.CreateAlert().Show("Are you sure you want to return to the map?", delegate (bool result)
         {
             if (result)
             {
