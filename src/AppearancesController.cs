@@ -174,9 +174,9 @@ public class AppearancesController : UIController
     private void ShowRepairView(Vector3 startPos)
     {
         string url = "PopView/RepairView";
-        GameObject viewPrefab = Instantiate(MyResoucesLoad.Load<GameObject>(url));
-        viewPrefab.transform.SetParent(uiCanvas, false);
-        RepairView view = viewPrefab.transform.GetComponent<RepairView>();
+        GameObject go = Instantiate(MyResoucesLoad.Load<GameObject>(url));
+        go.transform.SetParent(uiCanvas, false);
+        RepairView view = go.transform.GetComponent<RepairView>();
         view.OnSuccess += () =>
         {
             // Straightens the billboard to zero rotation once the repair succeeds.
@@ -202,12 +202,12 @@ public class AppearancesController : UIController
 
         // The brush's position before the move becomes the start point of the DIY view's opening.
         Vector3 startPos = tool.transform.position;
-        Sequence seq1 = DOTween.Sequence();
-        seq1.Append(tool.transform.DOMove(col.bounds.center + Vector3.down * 0.1f, 0.2f).SetEase(Ease.Linear));
+        Sequence seq = DOTween.Sequence();
+        seq.Append(tool.transform.DOMove(col.bounds.center + Vector3.down * 0.1f, 0.2f).SetEase(Ease.Linear));
         // Four 0.5s yoyo steps sweep 0.5 units right and back twice, 2s in all, ending where the
         // sweep began.
-        seq1.Append(tool.transform.DOMove(col.bounds.center + Vector3.down * 0.1f + Vector3.right * 0.5f, 0.5f).SetEase(Ease.Linear).SetLoops(4, LoopType.Yoyo));
-        seq1.OnComplete(() =>
+        seq.Append(tool.transform.DOMove(col.bounds.center + Vector3.down * 0.1f + Vector3.right * 0.5f, 0.5f).SetEase(Ease.Linear).SetLoops(4, LoopType.Yoyo));
+        seq.OnComplete(() =>
         {
             tool.drag.BackPosition();
             toolsPlate.HideTools(0.5f);
@@ -218,9 +218,9 @@ public class AppearancesController : UIController
     private void ShowDiyView(Vector3 startPos)
     {
         string url = "PopView/DIYView";
-        GameObject viewPrefab = Instantiate(MyResoucesLoad.Load<GameObject>(url));
-        viewPrefab.transform.SetParent(uiCanvas, false);
-        DIYView view = viewPrefab.transform.GetComponent<DIYView>();
+        GameObject go = Instantiate(MyResoucesLoad.Load<GameObject>(url));
+        go.transform.SetParent(uiCanvas, false);
+        DIYView view = go.transform.GetComponent<DIYView>();
         view.OnClose += () =>
         {
             toolsPlate.PopTools(0.5f);
@@ -314,9 +314,9 @@ public class AppearancesController : UIController
     private void ShowLogoView(Vector3 startPos)
     {
         string url = "PopView/LogoView";
-        GameObject viewPrefab = Instantiate(MyResoucesLoad.Load<GameObject>(url));
-        viewPrefab.transform.SetParent(uiCanvas, false);
-        LogoView view = viewPrefab.transform.GetComponent<LogoView>();
+        GameObject go = Instantiate(MyResoucesLoad.Load<GameObject>(url));
+        go.transform.SetParent(uiCanvas, false);
+        LogoView view = go.transform.GetComponent<LogoView>();
         view.OnSuccess += (index) =>
         {
             logoTool.drag.enabled = false;
@@ -514,9 +514,9 @@ public class AppearancesController : UIController
     private void ShowSignView()
     {
         string url = "PopView/SignView";
-        GameObject viewPrefab = Instantiate(MyResoucesLoad.Load<GameObject>(url));
-        viewPrefab.transform.SetParent(uiCanvas, false);
-        SignView view = viewPrefab.transform.GetComponent<SignView>();
+        GameObject go = Instantiate(MyResoucesLoad.Load<GameObject>(url));
+        go.transform.SetParent(uiCanvas, false);
+        SignView view = go.transform.GetComponent<SignView>();
         view.OnClose += () =>
         {
         };

@@ -173,9 +173,9 @@ public class ClipView : PopView {
 
     void showStepParticles(Vector3 pos)
     {
-        GameObject obj = Instantiate(MyResoucesLoad.Load<GameObject>("18stepfinish"));
-        obj.transform.SetParent(content, false);
-        obj.transform.position = pos;
+        GameObject particle = Instantiate(MyResoucesLoad.Load<GameObject>("18stepfinish"));
+        particle.transform.SetParent(content, false);
+        particle.transform.position = pos;
     }
 
     void OnPaperRub(RubTool tool, Collider2D col)

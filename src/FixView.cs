@@ -51,7 +51,7 @@ public class FixView : PopView
 
             // Added on every Reset, so calling Reset again gives each piece a second handler and
             // double progress.
-            pieces[i].OnFixed += OnItemHover;
+            pieces[i].OnFixed += OnPieceFixed;
 
             pieceShadows[i].color = Color.white;
         }
@@ -93,7 +93,7 @@ public class FixView : PopView
         }
     }
 
-    private void OnItemHover(CollisionTriggerTool tool, Collider2D col)
+    private void OnPieceFixed(CollisionTriggerTool tool, Collider2D col)
     {
         AddProgress(tool.collidersContainer.transform.position);
 

@@ -325,7 +325,7 @@ public class LockerRoomController : UIController
     /// </summary>
     protected override void onToolDone(BaseTool tool)
     {
-        bool isIN = false;
+        bool isTool = false;
 
         foreach (var toolArray in toolsList)
         {
@@ -333,14 +333,14 @@ public class LockerRoomController : UIController
             {
                 if (toolArray[i] == tool)
                 {
-                    isIN = true;
+                    isTool = true;
                     break;
                 }
             }
         }
 
         // Tools that belong to neither plate never advance the count.
-        if (!isIN)
+        if (!isTool)
             return;
 
         string toolName = tool.toolName;

@@ -173,7 +173,7 @@ public class LogoView : PopView
 			piecesGroup.pieces[i].drag.enabled = false ;
 			piecesGroup.pieces[i].enabled = false ;
             // FixPiece raises OnFixed when a piece lands; each piece is wired once per Tip2 start.
-            piecesGroup.pieces[i].OnFixed += this.OnItemHover;
+            piecesGroup.pieces[i].OnFixed += this.OnPieceFixed;
             piecesGroup.pieces[i].tool_default_Image.color = Color.white;
         }
 
@@ -203,7 +203,7 @@ public class LogoView : PopView
     }
 	// tip2 end: let's play
 	//a piece fixed
-	private void OnItemHover(FixPiece tool,Collider2D col)
+	private void OnPieceFixed(FixPiece tool,Collider2D col)
 	{
 		//change the index value,set the piece over
         this.AddProgress(tool.collidersContainer.transform.position);

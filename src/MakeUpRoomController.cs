@@ -326,9 +326,9 @@ public class MakeUpRoomController : UIController {
 		
 		// A separate panel prefab is loaded for each character, picked by the suffix.
 		string resPath = "PopView/MakeUpView_" + (isN?"N":"G");
-		GameObject g = Instantiate(MyResoucesLoad.Load<GameObject>(resPath));
-		g.transform.SetParent(uiCanvas,false);
-		MakeUpView view = g.transform.GetComponent<MakeUpView>();
+		GameObject go = Instantiate(MyResoucesLoad.Load<GameObject>(resPath));
+		go.transform.SetParent(uiCanvas,false);
+		MakeUpView view = go.transform.GetComponent<MakeUpView>();
         view.OnClose += () => {
 			if(isN)
 				toolsPlate.PopTools(0.5f);
@@ -463,9 +463,9 @@ public class MakeUpRoomController : UIController {
 	void OnClipPastered(CollisionClickTool tool)
 	{
 		string resPath = "PopView/ClipView_" + (isN?"N":"G");
-		GameObject g = Instantiate(MyResoucesLoad.Load<GameObject>(resPath));
-		g.transform.SetParent(uiCanvas,false);
-		ClipView view = g.transform.GetComponent<ClipView>();
+		GameObject go = Instantiate(MyResoucesLoad.Load<GameObject>(resPath));
+		go.transform.SetParent(uiCanvas,false);
+		ClipView view = go.transform.GetComponent<ClipView>();
 		view.OnClose+=()=>{
 			if(isN)
 				toolsPlate.PopTools(0.5f);

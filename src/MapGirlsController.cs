@@ -501,19 +501,19 @@ public class MapGirlsController : BaseLoad {
     /// trimming or rotation. For example, a 256x128 texture gives a region and page of 256x128.
     /// </summary>
     protected AtlasRegion CreateRegion(UnityEngine.Texture2D texture) {
-        var r = new AtlasRegion();
-        r.width = texture.width;
-        r.height = texture.height;
-        r.originalWidth = texture.width;
-        r.originalHeight = texture.height;
-        r.rotate = false;
-        r.page = new AtlasPage();
-        r.page.name = texture.name;
-        r.page.width = texture.width;
-        r.page.height = texture.height;
+        var atlasRegion = new AtlasRegion();
+        atlasRegion.width = texture.width;
+        atlasRegion.height = texture.height;
+        atlasRegion.originalWidth = texture.width;
+        atlasRegion.originalHeight = texture.height;
+        atlasRegion.rotate = false;
+        atlasRegion.page = new AtlasPage();
+        atlasRegion.page.name = texture.name;
+        atlasRegion.page.width = texture.width;
+        atlasRegion.page.height = texture.height;
         // Clamping stops edge pixels from wrapping onto the opposite side.
-        r.page.uWrap = TextureWrap.ClampToEdge;
-        r.page.vWrap = TextureWrap.ClampToEdge;
-        return r;
+        atlasRegion.page.uWrap = TextureWrap.ClampToEdge;
+        atlasRegion.page.vWrap = TextureWrap.ClampToEdge;
+        return atlasRegion;
     }
 }

@@ -331,7 +331,7 @@ public class StageController : UIController
                 // The second tool bar opens only after the tool's return tween ends, and the
                 // handler removes itself so later returns of the same tool do not open the bar
                 // again.
-                bgTool.drag.OnTweenOverAction += ShowLipShadowBar;
+                bgTool.drag.OnTweenOverAction += ShowBgBar;
                 if (bgToolTrail != null)
                 {
                     bgToolTrail.Stop();
@@ -340,9 +340,9 @@ public class StageController : UIController
         });
     }
 
-    private void ShowLipShadowBar(UGUIDrag drag)
+    private void ShowBgBar(UGUIDrag drag)
     {
-        drag.OnTweenOverAction -= ShowLipShadowBar;
+        drag.OnTweenOverAction -= ShowBgBar;
         toolsPlate.HideTools();
         string path_UI = "SecondTool/BgTools";
         Transform tf = secondTools.loadSecondTools(path_UI);
